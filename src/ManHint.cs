@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class ManHint : MonoBehaviour
+{
+	public	GameObject HintObj;
+	void Start ()
+	{
+	
+	}
+	
+	void Update ()
+	{
+	
+	}
+}
