@@ -1,0 +1,36 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Component of the level's "Dino" object; HintMan asks it for the ad shown beside the hint overlay.
+/// </summary>
+public class Dino : MonoBehaviour
+{
+    IntPtr obj_Activity;
+    IntPtr cls_OurAppNameActivityClass;
+
+    void Awake()
+    {
+        AndroidJNI.AttachCurrentThread();
+        InitAndroidCall();
+    }
+
+    void InitAndroidCall()
+    {
+        IntPtr activityClass = AndroidJNI.FindClass("com/unity3d/player/UnityPlayer");
+        IntPtr activityCtx = AndroidJNI.GetStaticFieldID(activityClass, "currentActivity", "Landroid/app/Activity;");
+        obj_Activity = AndroidJNI.GetStaticObjectField(activityClass, activityCtx);
+        cls_OurAppNameActivityClass = AndroidJNI.FindClass("com/eltania/phisics/dinocn/Action_DinoActivity");
+    }
+
+    public void CallAdDisplay(int pos)
+    {
+        IntPtr mid_testCall = AndroidJNI.GetMethodID(cls_OurAppNameActivityClass, "StartAd", "(I)V");
+        if(AndroidJNI.IsInstanceOf(obj_Activity, cls_OurAppNameActivityClass))
+        {
+            jvalue[] param = new jvalue[1];
+            param[0].i = pos;
+            AndroidJNI.CallVoidMethod(obj_Activity, mid_testCall, param);
+        }
+    }
+}
