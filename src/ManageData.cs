@@ -92,8 +92,8 @@ public class ManageData : MonoBehaviour
 			this.EnableMusic = PlayerPrefs.GetInt ("DinoMapData_EnableMusic");
 			this.EnableSound = PlayerPrefs.GetInt ("DinoMapData_EnableSound");
 			// Defaults here only matter for saves made before these keys existed; FoodType then
-			// reads as 2, not the field default of 1.
-			this.FoodType = PlayerPrefs.GetInt ("DinoMapData_FoodType", 2);
+			// reads as the first food, 1.
+			this.FoodType = PlayerPrefs.GetInt ("DinoMapData_FoodType", 1);
 			this.RateCount = PlayerPrefs.GetInt ("DinoMapData_RateCount", 0);
 			this.bRate = PlayerPrefs.GetInt ("DinoMapData_bRate", 1);
 		} else {

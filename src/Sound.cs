@@ -25,7 +25,7 @@ public class Sound : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // ManageData is looked up lazily; until "MapData" exists PlaySource plays nothing.
+        // ManageData is looked up lazily, here and in PlaySource; until "MapData" exists nothing plays.
         if (gd == null)
         {
             GameObject mapobj = GameObject.Find("MapData");
@@ -58,6 +58,8 @@ public class Sound : MonoBehaviour
     public void PlaySource(string audioname, bool loop = false, int type = 1)//1 sound 2 music
     {
         bool isouted = false;
+        GameObject mapobj = GameObject.Find("MapData");
+        if (gd == null && mapobj != null) gd = (ManageData)mapobj.GetComponent(typeof(ManageData));
             if (gd != null)
             {
                 if (type == 1)

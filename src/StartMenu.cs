@@ -403,7 +403,6 @@ public class StartMenu : MonoBehaviour
     {
         GameObject boxob = GameObject.Find("SoundButton");
         exSprite boxsp = (exSprite)boxob.GetComponent(typeof(exSprite));
-        // The flag changes here but the button sprite is not updated.
         if (gd.EnableSound == 1)
         {
             gd.EnableSound = 0;
@@ -412,7 +411,7 @@ public class StartMenu : MonoBehaviour
         {
             gd.EnableSound = 1;
         }
-
+        DisplaySound();
     }
 
     private void DisplayMusic()
