@@ -198,11 +198,17 @@ public static class StartScene
         return sp.index < 0 ? "(none)" : sp.atlas.names[sp.index];
     }
 
-    public static void Start()
+    /// <summary>A new process: the engine reset, the build's levels and this scene builder.</summary>
+    public static void Reset()
     {
         Player.Reset();
         Player.levels = Levels();
         Player.builder = Build;
+    }
+
+    public static void Start()
+    {
+        Reset();
         Player.Load("start");
         Player.Frames(1f);
     }
