@@ -42,6 +42,24 @@ public class LevelTests
         Assert.Equal("smalllevel", Application.loadedLevelName);
     }
 
+    [Fact]
+    public void ListenersAnswerOnlyTheirSenderAndId()
+    {
+        OpenLevel(1);
+        Click cks = GameObject.Find("Main Camera").GetComponent<Click>();
+        GameObject ball = GameObject.Find("Ball");
+        cks.OnJointMes(GameObject.Find("Corner"), 2, Vector3.zero);
+        cks.OnJointMes(GameObject.Find("Plate1"), 3, Vector3.zero);
+        cks.OnJointMes(ball, 1, Vector3.zero);
+        TapAt(0, -200);
+        Assert.Equal(float.PositiveInfinity, ball.GetComponent<FixedJoint>().breakForce);
+        Assert.Equal(RigidbodyConstraints.None, ball.GetComponent<Rigidbody>().constraints);
+        Assert.NotNull(GameObject.Find("Rope"));
+        cks.OnJointMes(GameObject.Find("Corner"), 1, Vector3.zero);
+        Assert.NotEqual(RigidbodyConstraints.None, ball.GetComponent<Rigidbody>().constraints);
+        Assert.NotNull(GameObject.Find("Corner"));
+    }
+
     [Theory]
     [InlineData(1, 190, -40, true)]
     [InlineData(1, 110, 40, false)]
@@ -149,7 +167,11 @@ public class LevelTests
         Assert.Equal("sce2", Application.loadedLevelName);
 
         Finish(0, 1, 0, 300);
-        StartScene.Tap("LevMenu");
+        SelectTests.Press("LevMenu");
+        Assert.Equal(1, GameObject.Find("LevMenu").GetComponent<ButtonMy>().state);
+        Assert.Equal("lcf_btn_menu_down", StartScene.Sprite("LevMenu"));
+        Player.held = false;
+        Player.Frame();
         Assert.Equal("smalllevel", Application.loadedLevelName);
     }
 

@@ -142,6 +142,11 @@ public class MenuTests
         StartScene.Tap("boxplay");
         Assert.Equal("start", Application.loadedLevelName);
 
+        // Layer -1, held while billing answers, blocks the offer's buttons too.
+        MMScript.mmstatic.SetButLayer(-1);
+        StartScene.Tap("GiftOk");
+        Assert.DoesNotContain("OrderBigHint", Calls);
+        MMScript.mmstatic.SetButLayer(2);
         StartScene.Tap("GiftOk");
         Assert.Contains("OrderBigHint", Calls);
         Assert.Contains("adsplashActivty", Calls);

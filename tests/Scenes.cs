@@ -260,7 +260,7 @@ public static class Scenes
         Make("bg", 0, 0);
         Box(Make("NextButton", 120, -150, "lv_normal"), 100, 60);
         Box(Make("RetryButton", -120, -150, "lv_normal"), 100, 60);
-        Box(Make("LevMenu", 0, -150, "lcf_btn_menu_up"), 100, 60);
+        Box(Make("LevMenu", 0, -150, "lcf_btn_menu_up"), 100, 60).AddComponent<ButtonMy>().downName = "lcf_btn_menu_down";
         Digits("LevNum", 2, -100, 150);
         Make("LevMNum", -150, 150, "nums1_0");
         Digits("LevBNum", 4, 0, 50);

@@ -22,7 +22,7 @@ public class SelectTests
         Player.Frames(1f);
     }
 
-    static void Press(string name)
+    public static void Press(string name)
     {
         GameObject go = GameObject.Find(name);
         Player.mousePosition = new Vector3(go.transform.position.x + 427, go.transform.position.y + 240, 0);
