@@ -241,7 +241,6 @@ namespace UnityEngine
         public Camera camera { get { return gameObject.camera; } }
         public Collider collider { get { return gameObject.collider; } }
         public Rigidbody rigidbody { get { return gameObject.rigidbody; } }
-        public string tag { get { return gameObject.tag; } }
 
         public Component GetComponent(Type type)
         {

@@ -283,7 +283,6 @@ namespace UnityEngine
     {
         public TouchPhase phase;
         public Vector2 deltaPosition;
-        public Vector2 position;
     }
 
     public static class Input
