@@ -78,9 +78,8 @@ public class MenuBut : MonoBehaviour
 								if (this.hitt.transform.gameObject.name.IndexOf ("HintsButton") >= 0) {
 									GameObject gameObject = GameObject.Find ("MapData");
 									ManageData manageData = (ManageData)gameObject.GetComponent (typeof(ManageData));
-									// The hint is requested for the saved CurrentLevel of the
-									// shared data object.
-									MMScript.mmstatic.BuyLeveHint (manageData.CurrentLevel);
+									// The hint is requested for the level's slot across all maps.
+									MMScript.mmstatic.BuyLeveHint (manageData.CurrentMap * 12 + manageData.CurrentLevel);
 								}
 							}
 						}

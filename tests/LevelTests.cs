@@ -113,6 +113,34 @@ public class LevelTests
         Assert.Equal("StartAd(1)", MenuTests.Calls[MenuTests.Calls.Count - 1]);
     }
 
+    [Fact]
+    public void AHintIsBoughtForItsOwnMapsLevel()
+    {
+        Scenes.Start();
+        Scenes.Data.CurrentMap = 2;
+        Scenes.Data.CurrentLevel = 9;
+        Scenes.Open("sce34");
+        UnityPlayer.currentActivity.paid = true;
+        StartScene.Tap("HintsButton");
+        Player.Frame();
+        Assert.Single(MenuTests.Calls, "OrderLevelHint");
+        Assert.NotNull(GameObject.Find("HintBg"));
+
+        UnityPlayer.currentActivity.paid = false;
+        Scenes.Data.CurrentMap = 0;
+        Scenes.Open("sce10");
+        StartScene.Tap("HintsButton");
+        Assert.Equal(2, MenuTests.Calls.FindAll(c => c == "OrderLevelHint").Count);
+        Assert.Null(GameObject.Find("HintBg"));
+
+        Scenes.Data.CurrentMap = 2;
+        Scenes.Open("sce34");
+        StartScene.Tap("HintsButton");
+        Player.Frame();
+        Assert.Equal(2, MenuTests.Calls.FindAll(c => c == "OrderLevelHint").Count);
+        Assert.NotNull(GameObject.Find("HintBg"));
+    }
+
     static ManageData.LevlelData Finish(int map, int level, int star, int score)
     {
         Scenes.Start();
