@@ -122,34 +122,37 @@ public static class StartScene
         {
             return;
         }
-        MakeKeepers();
+        // Kept from an earlier load, they are not made again.
+        if (GameObject.Find("MapData") == null)
+        {
+            MakeKeepers();
+        }
         GameObject cam = MakeCamera();
         StartMenu menu = cam.AddComponent<StartMenu>();
         AddSplash(cam);
 
         Box(Make("boxplay", 0, 80), 220, 80);
-        Make("PlayGame", 0, 80, "m_btn_playgame_up").AddComponent<ButtonMy>().downName = "m_btn_playgame_down";
+        MakeButton("PlayGame", 0, 80, "m_btn_playgame");
         Box(Make("BoxMore", 0, -20), 220, 80);
-        Make("MoreGame", 0, -20, "m_btn_moregame_up").AddComponent<ButtonMy>().downName = "m_btn_moregame_down";
+        MakeButton("MoreGame", 0, -20, "m_btn_moregame");
         Box(Make("BoxShare", 0, -120), 220, 80);
-        ButtonMy share = Make("ShareButton", 0, -120, "m_btn_share_up").AddComponent<ButtonMy>();
-        share.downName = "m_btn_share_down";
-        Box(Make("BoxExit", -340, -180), 100, 80);
-        Make("ExitButton", -340, -180, "m_btn_exit_up").AddComponent<ButtonMy>().downName = "m_btn_exit_down";
-        Box(Make("SoundButton", 280, -180, "m_btn_BGM_up"), 80, 80);
-        Box(Make("MusicButton", 370, -180, "m_btn_soundeffect_up"), 80, 80);
-        Box(Make("HelpButton", 370, 180, "m_btn_help_up"), 80, 80);
+        MakeButton("ShareButton", 0, -120, "m_btn_share");
+        Box(Make("BoxExit", -180, -360), 100, 80);
+        MakeButton("ExitButton", -180, -360, "m_btn_exit");
+        Box(Make("SoundButton", 90, -360, "m_btn_BGM_up"), 80, 80);
+        Box(Make("MusicButton", 180, -360, "m_btn_soundeffect_up"), 80, 80);
+        Box(Make("HelpButton", 180, 370, "m_btn_help_up"), 80, 80);
         for (int i = 1; i <= 3; i++)
         {
-            Make("StarNum" + i, 280 + 30 * i, 180, "nums4_0");
+            Make("StarNum" + i, -210 + 30 * i, 370, "nums4_0");
         }
-        GameObject food = Box(Make("FoodAnim", -260, 60, "food1_1"), 160, 160);
+        GameObject food = Box(Make("FoodAnim", 0, 230, "food1_1"), 160, 160);
         exSpriteAnimation foodAnim = food.AddComponent<exSpriteAnimation>();
         for (int f = 1; f <= 3; f++)
         {
             foodAnim.animations.Add(Clip("food" + f, 0.2f, "food" + f + "_1", "food" + f + "_2", "food" + f + "_3"));
         }
-        GameObject tips = Make("FoodTips", -260, 160, "m_tips_food");
+        GameObject tips = Make("FoodTips", 0, 330, "m_tips_food");
         tips.AddComponent<exSpriteAnimation>().defaultAnimation = Clip("tips", 1f, "m_tips_food");
 
         // The hint-gift offer, hidden until exit; its buttons answer on layer 2 and lie over the menu.
@@ -168,6 +171,15 @@ public static class StartScene
         gift.active = false;
     }
 
+    /// <summary>A ButtonMy with its up and down sprites, "name_up" and "name_down".</summary>
+    public static ButtonMy MakeButton(string name, float x, float y, string sprite)
+    {
+        ButtonMy button = Make(name, x, y, sprite + "_up").AddComponent<ButtonMy>();
+        button.upName = sprite + "_up";
+        button.downName = sprite + "_down";
+        return button;
+    }
+
     /// <summary>Taps the object's centre: pressed for a frame, then released. False when it is not on screen.</summary>
     public static bool Tap(string name)
     {
@@ -178,6 +190,10 @@ public static class StartScene
             return false;
         }
         Vector3 p = go.transform.position - cam.transform.position;
+        if (Mathf.Abs(p.x) > Screen.width / 2f || Mathf.Abs(p.y) > Screen.height / 2f)
+        {
+            return false;
+        }
         Player.mousePosition = new Vector3(p.x + Screen.width / 2f, p.y + Screen.height / 2f, 0);
         Player.held = true;
         Player.Frame();

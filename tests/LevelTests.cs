@@ -4,11 +4,16 @@ using Xunit;
 /// <summary>Jobs 8, 9 and 10: playing a level, the hint overlay and the level result.</summary>
 public class LevelTests
 {
-    static void TapAt(float x, float y)
+    static void PressAt(float x, float y)
     {
-        Player.mousePosition = new Vector3(x + 427, y + 240, 0);
+        Player.mousePosition = new Vector3(x + Screen.width / 2f, y + Screen.height / 2f, 0);
         Player.held = true;
         Player.Frame();
+    }
+
+    static void TapAt(float x, float y)
+    {
+        PressAt(x, y);
         Player.held = false;
         Player.Frame();
     }
@@ -92,7 +97,7 @@ public class LevelTests
         Player.Frame();
         Assert.Contains("StartAd(3)", MenuTests.Calls);
         Assert.Null(GameObject.Find("HintsButton"));
-        Assert.Equal(854f * 854 / 480, GameObject.Find("HintBg").GetComponent<exSprite>().width, 2);
+        Assert.Equal(480, GameObject.Find("HintBg").GetComponent<exSprite>().width, 2);
         HintMan hint = GameObject.Find("HintMan").GetComponent<HintMan>();
         Assert.Equal(0, MMScript.mmstatic.isDisplayHint());
 
@@ -195,7 +200,7 @@ public class LevelTests
         Assert.Equal("sce2", Application.loadedLevelName);
 
         Finish(0, 1, 0, 300);
-        SelectTests.Press("LevMenu");
+        PressAt(0, -250);
         Assert.Equal(1, GameObject.Find("LevMenu").GetComponent<ButtonMy>().state);
         Assert.Equal("lcf_btn_menu_down", StartScene.Sprite("LevMenu"));
         Player.held = false;
@@ -214,8 +219,9 @@ public class LevelTests
         Assert.Contains("OrderFruit", MenuTests.Calls);
         Assert.Equal(2, MMScript.mmstatic.GetButLayer());
         Assert.True(GameObject.Find("ZhenOkLevel").active);
+        ManageData data = Scenes.Data;
         StartScene.Tap("ZhenCancelLevel");
-        Assert.Equal("start", Application.loadedLevelName);
+        Scenes.AssertBackAtStart(data, MenuTests.Get<Sound>("ManSound"));
 
         Finish(0, 3, 0, 100);
         StartScene.Tap("NextButton");
@@ -236,6 +242,8 @@ public class LevelTests
         Scenes.Open("result");
         Assert.Null(GameObject.Find("NextButton"));
         Assert.Equal(0, GameObject.Find("RetryButton").transform.position.x);
+        StartScene.Tap("LevMenu");
+        Assert.Equal("smalllevel", Application.loadedLevelName);
     }
 
     [Fact]

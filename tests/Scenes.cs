@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Xunit;
 
 /// <summary>
 /// The host's part for the scenes after the start (scenes are not written): each level's objects with the
@@ -33,6 +34,22 @@ public static class Scenes
     public static ManageData Data
     {
         get { return GameObject.Find("MapData").GetComponent<ManageData>(); }
+    }
+
+    /// <summary>Back at "start": the MapData and ManSound kept from before are the only ones, with one "start" loop.</summary>
+    public static void AssertBackAtStart(ManageData data, Sound sound)
+    {
+        Assert.Equal("start", Application.loadedLevelName);
+        Player.Frame();
+        Assert.Same(data, Data);
+        Assert.Same(sound, GameObject.Find("ManSound").GetComponent<Sound>());
+        int loops = 0;
+        for (int i = 0; i < sound.transform.GetChildCount(); i++)
+        {
+            AudioSource source = sound.transform.GetChild(i).GetComponent<AudioSource>();
+            loops += source.clip.name == "start" && source.isPlaying ? 1 : 0;
+        }
+        Assert.Equal(1, loops);
     }
 
     /// <summary>Loads the level as the engine does, and runs its first frame.</summary>
@@ -145,10 +162,10 @@ public static class Scenes
         map.PreHint2 = GameObject.Find("PreHint2");
         map.PreHint3 = GameObject.Find("PreHint3");
         map.LockSel2 = map.LockSel3 = new Texture2D(300, 300);
-        Digits("GNum", 3, 200, 200);
-        Digits("TNum", 3, 300, 200);
+        Digits("GNum", 3, -60, 300);
+        Digits("TNum", 3, 40, 300);
         new GameObject("MapStar").AddComponent<MapStar>();
-        Box(Make("back", -370, 200, "ms_btn_back_up"), 80, 60).AddComponent<MapBack>();
+        Box(Make("back", -180, 370, "ms_btn_back_up"), 80, 60).AddComponent<MapBack>();
         Particles();
     }
 
@@ -157,12 +174,12 @@ public static class Scenes
         StartScene.AddSplash(StartScene.MakeCamera());
         GameObject buy = Dialog("BuyZhen", "ZhenOk", "ZhenCancel");
         new GameObject("RecvClick").AddComponent<RecvTouch>().ZhenObj = buy;
-        Make("map", 0, 200, "ms_level_map1");
-        Digits("GNum", 2, 200, 200);
-        Digits("TNum", 2, 300, 200);
+        Make("map", 0, 300, "ms_level_map1");
+        Digits("GNum", 2, 60, 370);
+        Digits("TNum", 2, 130, 370);
         for (int i = 0; i < 12; i++)
         {
-            GameObject tile = Box(Make("Level" + (i + 1), -270 + (i % 4) * 180, 120 - (i / 4) * 120, "lv_lock"), 140, 100);
+            GameObject tile = Box(Make("Level" + (i + 1), -150 + (i % 3) * 150, 180 - (i / 3) * 130, "lv_lock"), 140, 100);
             Make("LevelRank", tile.transform.position.x, tile.transform.position.y - 30, "star0", tile);
             Animated(Make("LockAnimal", tile.transform.position.x, tile.transform.position.y, "lock1", tile), "lock1", "lock2");
             LevelCheck check = tile.AddComponent<LevelCheck>();
@@ -172,7 +189,7 @@ public static class Scenes
             check.LockName = "lv_lock";
             check.starName = new[] { "star0", "star1", "star2", "star3" };
         }
-        Box(Make("back", -370, 200, "ms_btn_back_up"), 80, 60).AddComponent<LevelBack>();
+        Box(Make("back", -180, 370, "ms_btn_back_up"), 80, 60).AddComponent<LevelBack>();
     }
 
     static void Intro()
@@ -183,8 +200,8 @@ public static class Scenes
         Make("bg1", 0, 0);
         new GameObject("ManIntro").AddComponent<ManIntro>();
         Make("ManBg", 0, 0);
-        Box(Make("ButtonNext", 340, -190, "com_btn_next_up"), 120, 60);
-        Box(Make("ButtonSkip", -340, -190, "com_btn_skip_up"), 120, 60);
+        Box(Make("ButtonNext", 160, -360, "com_btn_next_up"), 120, 60);
+        Box(Make("ButtonSkip", -160, -360, "com_btn_skip_up"), 120, 60);
         GameObject intro = new GameObject("StartIntro");
         Animated(Make("FoodIntro", -200, 0, "food1_1", intro), "food1_1", "food1_2");
         Animated(Make("GrassIntro", 0, 0, "food2_1", intro), "food2_1", "food2_2");
@@ -232,17 +249,17 @@ public static class Scenes
 
         foreach (string name in new[] { "MenuButton", "ReplayButton", "HintsButton" })
         {
-            Box(Make(name, name == "MenuButton" ? -370 : name == "ReplayButton" ? -290 : 370, 200, "lv_normal"), 70, 60).AddComponent<MenuBut>();
+            Box(Make(name, name == "MenuButton" ? -200 : name == "ReplayButton" ? -120 : 200, 370, "lv_normal"), 70, 60).AddComponent<MenuBut>();
         }
         GameObject hintBut = GameObject.Find("HintsButton");
-        GameObject burst = Make("HintPs", 370, 200, null, hintBut);
+        GameObject burst = Make("HintPs", 200, 370, null, hintBut);
         hintBut.AddComponent<HintbutShake>().ps = burst.AddComponent<ParticleSystem>();
 
         GameObject overlay = new GameObject("HintMan");
         HintMan hint = overlay.AddComponent<HintMan>();
         hint.ChildrenObj = new[] { Make("Step1", -200, 0, null, overlay), Make("Step2", 0, 0, null, overlay), Make("Step3", 200, 0, null, overlay) };
         hint.BgObj = Make("HintBg", 0, 0, "lv_normal", overlay);
-        hint.BgObj.GetComponent<exSprite>().width = 854;
+        hint.BgObj.GetComponent<exSprite>().width = 320;
         hint.HalfObj = Make("HintHalf", 0, 0, "lv_normal", overlay);
         hint.HintBut = hintBut;
         hint.LightObj = Make("HintLight", 0, 0, null, overlay);
@@ -260,7 +277,8 @@ public static class Scenes
         Make("bg", 0, 0);
         Box(Make("NextButton", 120, -150, "lv_normal"), 100, 60);
         Box(Make("RetryButton", -120, -150, "lv_normal"), 100, 60);
-        Box(Make("LevMenu", 0, -150, "lcf_btn_menu_up"), 100, 60).AddComponent<ButtonMy>().downName = "lcf_btn_menu_down";
+        // Below Retry, which Level centres once Next is hidden.
+        Box(StartScene.MakeButton("LevMenu", 0, -250, "lcf_btn_menu").gameObject, 100, 60);
         Digits("LevNum", 2, -100, 150);
         Make("LevMNum", -150, 150, "nums1_0");
         Digits("LevBNum", 4, 0, 50);

@@ -22,10 +22,10 @@ public class SelectTests
         Player.Frames(1f);
     }
 
-    public static void Press(string name)
+    static void Press(string name)
     {
         GameObject go = GameObject.Find(name);
-        Player.mousePosition = new Vector3(go.transform.position.x + 427, go.transform.position.y + 240, 0);
+        Player.mousePosition = new Vector3(go.transform.position.x + Screen.width / 2f, go.transform.position.y + Screen.height / 2f, 0);
         Player.held = true;
         Player.Frame();
     }
@@ -36,6 +36,8 @@ public class SelectTests
         Scenes.Start();
         Scenes.Data.Map[2].MapState = 2;
         Scenes.Data.Map[2].StarGet = 3;
+        ManageData data = Scenes.Data;
+        Sound sound = MenuTests.Get<Sound>("ManSound");
         StartScene.Tap("boxplay");
         Player.Frame();
         Assert.Equal("biglevel", Application.loadedLevelName);
@@ -60,7 +62,7 @@ public class SelectTests
         Scenes.Open("biglevel");
         Assert.Equal(-760, StripX);
         StartScene.Tap("back");
-        Assert.Equal("start", Application.loadedLevelName);
+        Scenes.AssertBackAtStart(data, sound);
     }
 
     [Fact]
@@ -84,6 +86,7 @@ public class SelectTests
     {
         Scenes.Start();
         Scenes.Open("biglevel");
+        Assert.False(StartScene.Tap("PreUnLock2"));
         Swipe(-40, 3);
         StartScene.Tap("PreUnLock2");
         Assert.True(GameObject.Find("PreHint2").active);
@@ -179,7 +182,7 @@ public class SelectTests
     {
         Scenes.Start();
         Scenes.Open("intro");
-        Assert.Equal(640.5f, GameObject.Find("bg1").transform.position.x);
+        Assert.Equal(0, GameObject.Find("bg1").transform.position.x);
         Assert.True(GameObject.Find("FoodIntro").active);
         Player.Frames(1.5f);
         Assert.True(GameObject.Find("GrassIntro").active);
@@ -194,7 +197,7 @@ public class SelectTests
         Press("ButtonSkip");
         Assert.Equal("com_btn_skip_down", StartScene.Sprite("ButtonSkip"));
         Assert.Equal("com_btn_next_up", StartScene.Sprite("ButtonNext"));
-        Player.mousePosition = new Vector3(427, 240, 0);
+        Player.mousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
         Player.Frame();
         Assert.Equal("com_btn_skip_up", StartScene.Sprite("ButtonSkip"));
         Player.held = false;
@@ -202,7 +205,7 @@ public class SelectTests
 
         StartScene.Tap("ButtonNext");
         Player.Frames(1.5f);
-        Assert.Equal(-640.5f, GameObject.Find("ManBg").transform.position.x);
+        Assert.Equal(-600f, GameObject.Find("ManBg").transform.position.x);
         StartScene.Tap("ButtonNext");
         Player.Frames(1f);
         Assert.Equal("sce1", Application.loadedLevelName);
@@ -214,16 +217,16 @@ public class SelectTests
     }
 
     [Fact]
-    public void NarrowScreensSlideTheIntroLess()
+    public void ThreeByFourTabletsSlideTheIntroFurther()
     {
         Scenes.Start();
-        Screen.width = 480;
-        Screen.height = 800;
+        Screen.width = 768;
+        Screen.height = 1024;
         Scenes.Open("intro");
-        Assert.Equal(0, GameObject.Find("bg1").transform.position.x);
+        Assert.Equal(640.5f, GameObject.Find("bg1").transform.position.x);
         StartScene.Tap("ButtonNext");
         Player.Frames(1.5f);
-        Assert.Equal(-600f, GameObject.Find("ManBg").transform.position.x);
+        Assert.Equal(-640.5f, GameObject.Find("ManBg").transform.position.x);
     }
 
     [Fact]
@@ -240,9 +243,9 @@ public class SelectTests
             Player.Frames(0.5f);
             Assert.InRange(GUI.color.a, 0.4f, 0.7f);
             Assert.Equal("smalllevel", Application.loadedLevelName);
-            // A 480x320 logo on 854x480 covers the screen: 854 wide, centred.
-            Assert.Equal(854f, GUI.drawnRect.width, 1);
-            Assert.Equal(240 - 320 * 854f / 480 / 2, GUI.drawnRect.y, 1);
+            // A 480x320 logo on 480x854 covers the screen: 854 high, centred.
+            Assert.Equal(854f, GUI.drawnRect.height, 1);
+            Assert.Equal(240 - 480 * 854f / 320 / 2, GUI.drawnRect.x, 1);
             Player.Frames(0.5f);
             Assert.Equal(type == SplashScreen.SplashType.LoadNextLevelThenFadeOut ? "sce2" : "smalllevel", Application.loadedLevelName);
             Player.Frames(1f);

@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Runtime.ExceptionServices;
 
 namespace UnityEngine
 {
@@ -346,7 +345,8 @@ namespace UnityEngine
             Debug.Log(message);
         }
 
-        // Calls the script's own method of that name, public or not, as the engine's messages do.
+        // Calls the script's own method of that name, public or not, as the engine's messages do. What it throws
+        // is logged, and the caller goes on, as the engine does.
         internal void Call(string method, object arg = null)
         {
             for (Type t = GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
@@ -362,7 +362,7 @@ namespace UnityEngine
                 }
                 catch (TargetInvocationException e)
                 {
-                    ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+                    Debug.Log(e.InnerException);
                 }
                 return;
             }

@@ -22,7 +22,6 @@ namespace UnityEngine
         internal static List<Pending> invokes = new List<Pending>();
         private static List<Object> doomed = new List<Object>();
         internal static string pendingLevel;
-        private static bool resetting;
 
         public static bool held;
         internal static bool wasHeld;
@@ -125,12 +124,10 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            resetting = true;
             foreach (GameObject go in objects.ToArray())
             {
                 Kill(go);
             }
-            resetting = false;
             objects.Clear();
             invokes.Clear();
             doomed.Clear();
@@ -141,8 +138,8 @@ namespace UnityEngine
             builder = null;
             Time.frameCount = 0;
             Time.time = Time.fixedTime = 0;
-            Screen.width = 854;
-            Screen.height = 480;
+            Screen.width = 480;
+            Screen.height = 854;
             PlayerPrefs.values.Clear();
             UnityPlayer.currentActivity = new Action_DinoActivity();
         }
@@ -213,27 +210,11 @@ namespace UnityEngine
             {
                 if (mb.gameObject.active)
                 {
-                    Quietly(mb, "OnDisable");
+                    mb.Call("OnDisable");
                 }
-                Quietly(mb, "OnDestroy");
+                mb.Call("OnDestroy");
             }
             c.destroyed = true;
-        }
-
-        // A reset tears down whatever a failed test left, whatever its scripts throw.
-        private static void Quietly(MonoBehaviour mb, string method)
-        {
-            try
-            {
-                mb.Call(method);
-            }
-            catch (Exception)
-            {
-                if (!resetting)
-                {
-                    throw;
-                }
-            }
         }
     }
 
@@ -314,8 +295,9 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width = 854;
-        public static int height = 480;
+        // Portrait, as the phone the scripts' 854-unit-high world is laid out for.
+        public static int width = 480;
+        public static int height = 854;
     }
 
     /// <summary>In memory for the life of the process.</summary>
