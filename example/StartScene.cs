@@ -194,12 +194,18 @@ public static class StartScene
         {
             return false;
         }
-        Player.mousePosition = new Vector3(p.x + Screen.width / 2f, p.y + Screen.height / 2f, 0);
-        Player.held = true;
-        Player.Frame();
+        PressAt(p.x, p.y);
         Player.held = false;
         Player.Frame();
         return true;
+    }
+
+    /// <summary>Holds the pointer at a point measured from the screen's centre, for a frame.</summary>
+    public static void PressAt(float x, float y)
+    {
+        Player.mousePosition = new Vector3(x + Screen.width / 2f, y + Screen.height / 2f, 0);
+        Player.held = true;
+        Player.Frame();
     }
 
     /// <summary>The sprite name an object shows, or "hidden" / "not on screen".</summary>

@@ -4,16 +4,9 @@ using Xunit;
 /// <summary>Jobs 8, 9 and 10: playing a level, the hint overlay and the level result.</summary>
 public class LevelTests
 {
-    static void PressAt(float x, float y)
-    {
-        Player.mousePosition = new Vector3(x + Screen.width / 2f, y + Screen.height / 2f, 0);
-        Player.held = true;
-        Player.Frame();
-    }
-
     static void TapAt(float x, float y)
     {
-        PressAt(x, y);
+        StartScene.PressAt(x, y);
         Player.held = false;
         Player.Frame();
     }
@@ -200,7 +193,7 @@ public class LevelTests
         Assert.Equal("sce2", Application.loadedLevelName);
 
         Finish(0, 1, 0, 300);
-        PressAt(0, -250);
+        StartScene.PressAt(0, -250);
         Assert.Equal(1, GameObject.Find("LevMenu").GetComponent<ButtonMy>().state);
         Assert.Equal("lcf_btn_menu_down", StartScene.Sprite("LevMenu"));
         Player.held = false;

@@ -107,9 +107,7 @@ public class MenuTests
         // Without the fruit pack the food stays; the press itself shows the play button down.
         StartScene.Tap("FoodAnim");
         Assert.Equal(1, gd.FoodType);
-        Player.mousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f + 80, 0);
-        Player.held = true;
-        Player.Frame();
+        StartScene.PressAt(0, 80);
         Assert.Equal("m_btn_playgame_down", StartScene.Sprite("PlayGame"));
         Assert.Equal(1, Get<ButtonMy>("PlayGame").state);
         Player.held = false;

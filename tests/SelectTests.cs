@@ -24,10 +24,8 @@ public class SelectTests
 
     static void Press(string name)
     {
-        GameObject go = GameObject.Find(name);
-        Player.mousePosition = new Vector3(go.transform.position.x + Screen.width / 2f, go.transform.position.y + Screen.height / 2f, 0);
-        Player.held = true;
-        Player.Frame();
+        Vector3 p = GameObject.Find(name).transform.position;
+        StartScene.PressAt(p.x, p.y);
     }
 
     [Fact]
@@ -197,8 +195,7 @@ public class SelectTests
         Press("ButtonSkip");
         Assert.Equal("com_btn_skip_down", StartScene.Sprite("ButtonSkip"));
         Assert.Equal("com_btn_next_up", StartScene.Sprite("ButtonNext"));
-        Player.mousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
-        Player.Frame();
+        StartScene.PressAt(0, 0);
         Assert.Equal("com_btn_skip_up", StartScene.Sprite("ButtonSkip"));
         Player.held = false;
         Player.Frame();
