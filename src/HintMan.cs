@@ -122,6 +122,7 @@ public class HintMan : MonoBehaviour {
 		}
         // Fetched again because Start may not have run yet when another script opens the overlay.
         HintAni = (exSpriteAnimation)AniObj.GetComponent(typeof(exSpriteAnimation));
+        DinoScript = (Dino)GameObject.Find("Dino").GetComponent(typeof(Dino));
 		AniObj.transform.localPosition = ChildrenObj[0].transform.localPosition + new Vector3(93.0f, -77.0f, 0.0f);
         StepCur = -1;
 		HintAni.PlayDefault();
@@ -173,7 +174,7 @@ public class HintMan : MonoBehaviour {
 	/// </summary>
 	public void ShakeOver()
 	{
-		if(StepCur >= 0)
+		if(StepCur >= 0 && StepCur < ChildrenObj.Length)
 		{
 			GameObject g = ChildrenObj[StepCur];
 			iTween.Stop(g);

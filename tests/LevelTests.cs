@@ -104,11 +104,22 @@ public class LevelTests
         Assert.True(GameObject.Find("Step2").active);
         hint.HintOver();
         Assert.False(hint.AniObj.renderer.enabled);
+        // Advanced on past the last step, it stays hidden.
+        hint.HintOver();
+        hint.HintOver();
+        Assert.False(hint.AniObj.renderer.enabled);
 
         hint.StopDisplay();
         Assert.Null(GameObject.Find("HintBg"));
         Assert.NotNull(GameObject.Find("HintsButton"));
         Assert.Equal("StartAd(1)", MenuTests.Calls[MenuTests.Calls.Count - 1]);
+
+        // Saved hidden and opened by another script before its Start has run, the overlay still asks for its ad.
+        Player.Load("sce2");
+        hint = GameObject.Find("HintMan").GetComponent<HintMan>();
+        hint.BgObj.active = false;
+        hint.StartDisplay();
+        Assert.Equal("StartAd(3)", MenuTests.Calls[MenuTests.Calls.Count - 1]);
     }
 
     [Fact]
