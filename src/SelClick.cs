@@ -186,15 +186,21 @@ public class SelClick : MonoBehaviour
         alpha += 0.5f * Time.deltaTime;
         if (alpha < 1.0f)
         {
-            renderer.material.color = new Color(LockObj.renderer.material.color.r,LockObj.renderer.material.color.g,
-                LockObj.renderer.material.color.b ,Mathf.Clamp01(alpha));
+            if (LockObj)
+            {
+                renderer.material.color = new Color(LockObj.renderer.material.color.r,LockObj.renderer.material.color.g,
+                    LockObj.renderer.material.color.b ,Mathf.Clamp01(alpha));
+            }
         }
         else
         {
 
 
-            renderer.material.color = new Color(LockObj.renderer.material.color.r, LockObj.renderer.material.color.g,
-               LockObj.renderer.material.color.b, Mathf.Clamp01(1.0f));
+            if (LockObj)
+            {
+                renderer.material.color = new Color(LockObj.renderer.material.color.r, LockObj.renderer.material.color.g,
+                   LockObj.renderer.material.color.b, Mathf.Clamp01(1.0f));
+            }
 
             // Step 3 stops further Update work, and MapState 2 persists once SaveData runs.
             Step = 3;
@@ -231,8 +237,11 @@ public class SelClick : MonoBehaviour
             alpha = 0.0f;
             // At zero the tile's texture swaps to txtMap before it fades back in.
             this.gameObject.renderer.materials[0].mainTexture = txtMap;
-            renderer.material.color = new Color(LockObj.renderer.material.color.r, LockObj.renderer.material.color.g,
-                LockObj.renderer.material.color.b, Mathf.Clamp01(alpha));
+            if (LockObj)
+            {
+                renderer.material.color = new Color(LockObj.renderer.material.color.r, LockObj.renderer.material.color.g,
+                    LockObj.renderer.material.color.b, Mathf.Clamp01(alpha));
+            }
             Step = 2;
 
             DisplayParticle();

@@ -106,6 +106,13 @@ public class SelectTests
         Assert.Equal(2, PlayerPrefs.GetInt("DinoMapData_1_MapState"));
         Assert.Equal(1, PlayerPrefs.GetInt("DinoMapData_1_LD_2_State"));
         Assert.Equal("nums4_3", StartScene.Sprite("TSel2Num1"));
+
+        // A map without a lock object unlocks too.
+        Scenes.Data.Map[0].MapState = 1;
+        Scenes.Data.CurrentMap = 0;
+        Scenes.Open("biglevel");
+        Player.Frames(5f);
+        Assert.Equal(2, PlayerPrefs.GetInt("DinoMapData_0_MapState"));
     }
 
     [Fact]
