@@ -28,6 +28,15 @@ public class SuperObject : MonoBehaviour
     void Update()
     {
     }
+
+    // Leaves the camera's event however the object goes, so a destroyed listener is neither called nor kept.
+    void OnDestroy()
+    {
+        if (cks != null)
+        {
+            cks.JointMes -= JointMessage;
+        }
+    }
     //the have click id  or other id mouse down or up
     public void JointMessage(GameObject src, int Mesid, Vector3 pos)
     {
