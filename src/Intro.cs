@@ -50,8 +50,8 @@ public class Intro : MonoBehaviour {
     {
         IntPtr activityClass = AndroidJNI.FindClass("com/unity3d/player/UnityPlayer");
         IntPtr activityCtx = AndroidJNI.GetStaticFieldID(activityClass, "currentActivity", "Landroid/app/Activity;");
-        obj_Activity = AndroidJNI.GetStaticObjectField(activityClass, activityCtx);
-        cls_OurAppNameActivityClass = AndroidJNI.FindClass("com/eltania/phisics/dinocn/Action_DinoActivity");
+        obj_Activity = AndroidJNI.NewGlobalRef(AndroidJNI.GetStaticObjectField(activityClass, activityCtx));
+        cls_OurAppNameActivityClass = AndroidJNI.NewGlobalRef(AndroidJNI.FindClass("com/eltania/phisics/dinocn/Action_DinoActivity"));
     }
     
     void CallAdDisplay(int pos)

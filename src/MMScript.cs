@@ -46,10 +46,10 @@ public class MMScript : MonoBehaviour
 		System.IntPtr fieldID_Activity=AndroidJNI.GetStaticFieldID(obj_class,"currentActivity","Landroid/app/Activity;");
 		
 		// 获得主活动 
-		obj_Activity=AndroidJNI.GetStaticObjectField(obj_class,fieldID_Activity);
+		obj_Activity=AndroidJNI.NewGlobalRef(AndroidJNI.GetStaticObjectField(obj_class,fieldID_Activity));
 		
 		// 获取指定类 
-		cls_OurAppNameActivityClass=AndroidJNI.FindClass("com/eltania/phisics/dinocn/Action_DinoActivity");
+		cls_OurAppNameActivityClass=AndroidJNI.NewGlobalRef(AndroidJNI.FindClass("com/eltania/phisics/dinocn/Action_DinoActivity"));
 		
 	}
 	void Start ()

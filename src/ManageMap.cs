@@ -77,8 +77,8 @@ public class ManageMap : MonoBehaviour
 	{
 		IntPtr classDef = AndroidJNI.FindClass ("com/unity3d/player/UnityPlayer");
 		IntPtr staticFieldID = AndroidJNI.GetStaticFieldID (classDef, "currentActivity", "Landroid/app/Activity;");
-		this.obj_Activity = AndroidJNI.GetStaticObjectField (classDef, staticFieldID);
-		this.cls_OurAppNameActivityClass = AndroidJNI.FindClass ("com/eltania/phisics/dinocn/Action_DinoActivity");
+		this.obj_Activity = AndroidJNI.NewGlobalRef (AndroidJNI.GetStaticObjectField (classDef, staticFieldID));
+		this.cls_OurAppNameActivityClass = AndroidJNI.NewGlobalRef (AndroidJNI.FindClass ("com/eltania/phisics/dinocn/Action_DinoActivity"));
 	}
 	private void CallAdDisplay (int pos)
 	{

@@ -89,8 +89,8 @@ public class RecvTouch : MonoBehaviour
 
         IntPtr cls_UnityPlayer = AndroidJNI.FindClass("com/unity3d/player/UnityPlayer");
         IntPtr fid_Activity = AndroidJNI.GetStaticFieldID(cls_UnityPlayer, "currentActivity", "Landroid/app/Activity;");
-        obj_Activity = AndroidJNI.GetStaticObjectField(cls_UnityPlayer, fid_Activity);
-        cls_OurAppNameActivityClass = AndroidJNI.FindClass("com/eltania/phisics/dinocn/Action_DinoActivity");
+        obj_Activity = AndroidJNI.NewGlobalRef(AndroidJNI.GetStaticObjectField(cls_UnityPlayer, fid_Activity));
+        cls_OurAppNameActivityClass = AndroidJNI.NewGlobalRef(AndroidJNI.FindClass("com/eltania/phisics/dinocn/Action_DinoActivity"));
     }
 
     private void CallAdDisplay(int pos)

@@ -107,9 +107,9 @@ public class StartMenu : MonoBehaviour
         // Get a reference to the Activity object
         System.IntPtr cls_UnityPlayer = AndroidJNI.FindClass("com/unity3d/player/UnityPlayer");
         System.IntPtr fid_Activity = AndroidJNI.GetStaticFieldID(cls_UnityPlayer, "currentActivity", "Landroid/app/Activity;");
-        obj_Activity = AndroidJNI.GetStaticObjectField(cls_UnityPlayer, fid_Activity);
+        obj_Activity = AndroidJNI.NewGlobalRef(AndroidJNI.GetStaticObjectField(cls_UnityPlayer, fid_Activity));
         
-        cls_OurAppNameActivityClass = AndroidJNI.FindClass("com/eltania/phisics/dinocn/Action_DinoActivity");
+        cls_OurAppNameActivityClass = AndroidJNI.NewGlobalRef(AndroidJNI.FindClass("com/eltania/phisics/dinocn/Action_DinoActivity"));
     }
     private void CallAdDisplay(int pos)
     {

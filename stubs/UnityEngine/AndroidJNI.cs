@@ -1,6 +1,7 @@
 // Stand-in for the Unity 3 engine (UnityEngine.dll), part 6: AndroidJNI, jvalue, AndroidJavaClass and
 // AndroidJavaObject. Java classes resolve to the stand-ins of stubs/Android by their last name segment, and
-// methods are called there by name.
+// methods are called there by name. As on the phone, where each frame runs inside one native call, a local
+// reference (FindClass, GetStaticObjectField) lasts until the frame ends; NewGlobalRef makes one that stays.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -15,17 +16,35 @@ namespace UnityEngine
 
     public static class AndroidJNI
     {
-        private static List<object> refs = new List<object>();
+        private static Dictionary<IntPtr, object> locals = new Dictionary<IntPtr, object>();
+        private static Dictionary<IntPtr, object> globals = new Dictionary<IntPtr, object>();
+        private static int count;
 
-        private static IntPtr Ref(object o)
+        private static IntPtr Ref(object o, Dictionary<IntPtr, object> table)
         {
-            refs.Add(o);
-            return new IntPtr(refs.Count);
+            IntPtr handle = new IntPtr(++count);
+            table[handle] = o;
+            return handle;
         }
 
         private static object Deref(IntPtr handle)
         {
-            return refs[(int)handle - 1];
+            object o;
+            if (!locals.TryGetValue(handle, out o) && !globals.TryGetValue(handle, out o))
+            {
+                throw new InvalidOperationException("JNI ERROR (app bug): accessed stale local reference " + handle);
+            }
+            return o;
+        }
+
+        internal static void EndFrame()
+        {
+            locals.Clear();
+        }
+
+        public static IntPtr NewGlobalRef(IntPtr obj)
+        {
+            return Ref(Deref(obj), globals);
         }
 
         internal static Type Class(string name)
@@ -53,22 +72,22 @@ namespace UnityEngine
 
         public static IntPtr FindClass(string name)
         {
-            return Ref(Class(name));
+            return Ref(Class(name), locals);
         }
 
         public static IntPtr GetStaticFieldID(IntPtr clazz, string name, string sig)
         {
-            return Ref(((Type)Deref(clazz)).GetField(name));
+            return Ref(((Type)Deref(clazz)).GetField(name), globals);
         }
 
         public static IntPtr GetStaticObjectField(IntPtr clazz, IntPtr fieldID)
         {
-            return Ref(((FieldInfo)Deref(fieldID)).GetValue(null));
+            return Ref(((FieldInfo)Deref(fieldID)).GetValue(null), locals);
         }
 
         public static IntPtr GetMethodID(IntPtr clazz, string name, string sig)
         {
-            return Ref(((Type)Deref(clazz)).GetMethod(name));
+            return Ref(((Type)Deref(clazz)).GetMethod(name), globals);
         }
 
         public static bool IsInstanceOf(IntPtr obj, IntPtr clazz)

@@ -30,7 +30,7 @@ namespace UnityEngine
         public static List<string> levels = new List<string>();
         public static Action<string> builder;
 
-        /// <summary>One frame: Start, Update, due Invoke calls, OnGUI, then Destroy and a pending LoadLevel.</summary>
+        /// <summary>One frame: Start, Update, due Invoke calls, OnGUI, then Destroy, the end of JNI local references and a pending LoadLevel.</summary>
         public static void Frame()
         {
             Time.frameCount++;
@@ -76,6 +76,7 @@ namespace UnityEngine
                 doomed.RemoveAt(0);
                 Kill(o);
             }
+            AndroidJNI.EndFrame();
             if (pendingLevel != null)
             {
                 string level = pendingLevel;
