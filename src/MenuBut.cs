@@ -38,6 +38,7 @@ public class MenuBut : MonoBehaviour
 						}
 					}
 				} else {
+					this.clickname = string.Empty;
 					exSprite exSprite2 = (exSprite)base.GetComponent (typeof(exSprite));
 					if (this.upName.Length > 0) {
 						int indexByName2 = exSprite2.atlas.GetIndexByName (this.upName);

@@ -27,7 +27,11 @@ public class MoMenuBut : MonoBehaviour
         // "Main Camera" exists.
         if (cm == null)
         {
-            cm = (Camera) GameObject.Find("Main Camera").GetComponent(typeof(Camera));
+            GameObject camob = GameObject.Find("Main Camera");
+            if (camob != null)
+            {
+                cm = (Camera) camob.GetComponent(typeof(Camera));
+            }
         }
 
         if (Input.GetMouseButtonDown(0))
@@ -109,7 +113,7 @@ public class MoMenuBut : MonoBehaviour
 
     public void SetUpPic()
     {
-        if (downName.Length > 0)
+        if (upName.Length > 0)
         {
             int index = exSNum.atlas.GetIndexByName(upName);
             if (index != exSNum.index)
