@@ -208,7 +208,7 @@ public class Intro : MonoBehaviour {
                     sd.StopPlay("start");
                     gd.CurrentMap = 0;
                     gd.CurrentLevel = 0;
-                    ManageData.LevlelData ld = gd.Map[gd.CurrentMap].LD[gd.CurrentLevel];
+                    ManageData.LevelData ld = gd.Map[gd.CurrentMap].LD[gd.CurrentLevel];
                     sps.levelToLoad = ld.LevelName;
                     // The ad is closed before the fade so the banner does not stay over the
                     // loading level.
@@ -221,7 +221,7 @@ public class Intro : MonoBehaviour {
                 sd.StopPlay("start");
                 gd.CurrentMap = 0;
                 gd.CurrentLevel = 0;
-                ManageData.LevlelData ld = gd.Map[gd.CurrentMap].LD[gd.CurrentLevel];
+                ManageData.LevelData ld = gd.Map[gd.CurrentMap].LD[gd.CurrentLevel];
                 sps.levelToLoad = ld.LevelName;
                 CallAdClose();
                 sps.StartFade();

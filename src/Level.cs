@@ -3,7 +3,7 @@ using System;
 
 public class Level : MonoBehaviour {
     private ManageData gd;
-    private ManageData.LevlelData ld;
+    private ManageData.LevelData ld;
     private GameObject MainCam;
     private SplashScreen sps;
     private Sound sd;
@@ -59,7 +59,7 @@ public class Level : MonoBehaviour {
 				MMScript.mmstatic.ActiveObjectWithParent(ZhenObj, false);
                 // The next level is read before CurrentLevel is incremented, so both refer to the
                 // same entry.
-                ManageData.LevlelData ld = gd.Map[gd.CurrentMap].LD[gd.CurrentLevel + 1];
+                ManageData.LevelData ld = gd.Map[gd.CurrentMap].LD[gd.CurrentLevel + 1];
                 gd.CurrentLevel++;
                 sps.levelToLoad = ld.LevelName;
                 sps.StartFade();
@@ -270,7 +270,7 @@ public class Level : MonoBehaviour {
 						    sd.StopPlay("start");
 	                        exSprite s = (exSprite)hitt.transform.gameObject.GetComponent(typeof(exSprite));
 	                        s.SetSprite(s.atlas, s.atlas.GetIndexByName("lcf_btn_next_down"));
-	                        ManageData.LevlelData ld = gd.Map[gd.CurrentMap].LD[gd.CurrentLevel + 1];
+	                        ManageData.LevelData ld = gd.Map[gd.CurrentMap].LD[gd.CurrentLevel + 1];
 	                        gd.CurrentLevel++;
 	                        sps.levelToLoad = ld.LevelName;
 	                        sps.StartFade();
@@ -296,7 +296,7 @@ public class Level : MonoBehaviour {
                             {
                                 gd.CurrentMap++;
                                 gd.CurrentLevel = 0;
-                                ManageData.LevlelData ld = gd.Map[gd.CurrentMap].LD[gd.CurrentLevel];
+                                ManageData.LevelData ld = gd.Map[gd.CurrentMap].LD[gd.CurrentLevel];
                                 Application.LoadLevel("biglevel");
                             }
                             else

@@ -8,7 +8,7 @@ public class LevelCheck : MonoBehaviour
 	public string[] starName=new string[4];
 	public int	level;
 	public int	map;
-	private ManageData.LevlelData Ld;
+	private ManageData.LevelData Ld;
 	private int[]		starIndex=new int[4];
 	private int			NormalIndex;
 	private int			ClickIndex;

@@ -15,7 +15,7 @@ public class MMScript : MonoBehaviour
 
 	public	class	BuyData{
 		public int		bBuyFruit;
-		public int[]	bLeveHint=new int[36];
+		public int[]	bLevelHint=new int[36];
 		public int		bUnlockBig2;
 		public int		bUnlockBig3;
 		public	int		bHintGift;
@@ -67,7 +67,7 @@ public class MMScript : MonoBehaviour
 	{
 		Buydata.bBuyFruit=PlayerPrefs.GetInt("PhiniBuyFruit",0);
 		for(int i=0;i<36;i++){
-			Buydata.bLeveHint[i]=PlayerPrefs.GetInt("PhiniBuyHint_"+i,0);
+			Buydata.bLevelHint[i]=PlayerPrefs.GetInt("PhiniBuyHint_"+i,0);
 		}
 		Buydata.bUnlockBig2=PlayerPrefs.GetInt("PhinibUnlockBig2",0);
 		Buydata.bUnlockBig3=PlayerPrefs.GetInt("PhinibUnlockBig3",0);
@@ -206,8 +206,8 @@ public class MMScript : MonoBehaviour
 			PlayerPrefs.SetInt("PhiniBuyFruit",Buydata.bBuyFruit);
 			break;
 		case 2:
-			Buydata.bLeveHint[hintlevel]=1;
-			PlayerPrefs.SetInt("PhiniBuyHint_"+hintlevel,Buydata.bLeveHint[hintlevel]);
+			Buydata.bLevelHint[hintlevel]=1;
+			PlayerPrefs.SetInt("PhiniBuyHint_"+hintlevel,Buydata.bLevelHint[hintlevel]);
 			break;
 		case 3:
 			Buydata.bUnlockBig2=1;
@@ -251,10 +251,10 @@ public class MMScript : MonoBehaviour
 		buytype=1;
 		CallOrderFruit();
 	}
-	public	void	BuyLeveHint(int level)
+	public	void	BuyLevelHint(int level)
 	{
 		if(Buydata.bHintGift==0){
-			if(Buydata.bLeveHint[level]==0){
+			if(Buydata.bLevelHint[level]==0){
 				buytype=2;
 				hintlevel=level;
 				CallOrderLevelHint();

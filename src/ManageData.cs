@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class ManageData : MonoBehaviour
 {
-	public class LevlelData
+	public class LevelData
 	{
 		public string LevelName;
 		public int Type;
@@ -22,14 +22,14 @@ public class ManageData : MonoBehaviour
 		public int StarTotal;
 		public int StarGet;
 		public int MapState;
-		public ManageData.LevlelData[] LD;
+		public ManageData.LevelData[] LD;
 		public MapData ()
 		{
 			// Every map always has exactly twelve level slots; the load and save loops index 0..11
 			// without checks.
-			this.LD = new ManageData.LevlelData[12];
+			this.LD = new ManageData.LevelData[12];
 			for (int i = 0; i < 12; i++) {
-				this.LD [i] = new ManageData.LevlelData ();
+				this.LD [i] = new ManageData.LevelData ();
 			}
 		}
 	}

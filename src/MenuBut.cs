@@ -80,7 +80,7 @@ public class MenuBut : MonoBehaviour
 									GameObject gameObject = GameObject.Find ("MapData");
 									ManageData manageData = (ManageData)gameObject.GetComponent (typeof(ManageData));
 									// The hint is requested for the level's slot across all maps.
-									MMScript.mmstatic.BuyLeveHint (manageData.CurrentMap * 12 + manageData.CurrentLevel);
+									MMScript.mmstatic.BuyLevelHint (manageData.CurrentMap * 12 + manageData.CurrentLevel);
 								}
 							}
 						}

@@ -150,13 +150,13 @@ public class LevelTests
         Assert.NotNull(GameObject.Find("HintBg"));
     }
 
-    static ManageData.LevlelData Finish(int map, int level, int star, int score)
+    static ManageData.LevelData Finish(int map, int level, int star, int score)
     {
         Scenes.Start();
         ManageData gd = Scenes.Data;
         gd.CurrentMap = map;
         gd.CurrentLevel = level;
-        ManageData.LevlelData ld = gd.Map[map].LD[level];
+        ManageData.LevelData ld = gd.Map[map].LD[level];
         ld.Star = star;
         ld.CurrentScore = score;
         ld.BestScore = 500;
@@ -168,7 +168,7 @@ public class LevelTests
     [Fact]
     public void ResultShowsStarsAndScoresThenGoesToTheNextLevel()
     {
-        ManageData.LevlelData ld = Finish(0, 1, 3, 1234);
+        ManageData.LevelData ld = Finish(0, 1, 3, 1234);
         Assert.Equal(1234, ld.BestScore);
         Assert.Equal("lcf_panel_win", StartScene.Sprite("LevPanel"));
         Assert.Equal(new[] { "nums1_0", "nums1_2", "nums1_1" }, new[] { StartScene.Sprite("LevNum1"), StartScene.Sprite("LevNum2"), StartScene.Sprite("LevMNum") });

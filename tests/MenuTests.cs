@@ -196,13 +196,13 @@ public class MenuTests
             mm.BuyUnlockBig3();
             Assert.Equal(1, Get<ManageData>("MapData").Map[2].MapState);
             Assert.Equal(1, PlayerPrefs.GetInt("PhinibUnlockBig3"));
-            mm.BuyLeveHint(7);
+            mm.BuyLevelHint(7);
             Assert.Equal(1, PlayerPrefs.GetInt("PhiniBuyHint_7"));
 
             // A hint bought once, or any hint once the gift is owned, comes without billing.
             UnityPlayer.currentActivity.paid = false;
             int orders = Calls.Count;
-            mm.BuyLeveHint(7);
+            mm.BuyLevelHint(7);
             Assert.Equal(orders, Calls.Count);
             mm.BuyHintGift();
             Assert.Equal(0, mm.isBuyHintGift());
@@ -211,7 +211,7 @@ public class MenuTests
             Assert.Equal(1, PlayerPrefs.GetInt("PhiniHintGift"));
             UnityPlayer.currentActivity.paid = false;
             orders = Calls.Count;
-            mm.BuyLeveHint(20);
+            mm.BuyLevelHint(20);
             Assert.Equal(orders, Calls.Count);
             Assert.Equal(1, PlayerPrefs.GetInt("PhiniBuyHint_20"));
 
