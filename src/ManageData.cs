@@ -22,20 +22,20 @@ public class ManageData : MonoBehaviour
 		public int StarTotal;
 		public int StarGet;
 		public int MapState;
-		public ManageData.LevelData[] LD;
+		public LevelData[] LD;
 		public MapData ()
 		{
 			// Every map always has exactly twelve level slots; the load and save loops index 0..11
 			// without checks.
-			this.LD = new ManageData.LevelData[12];
+			this.LD = new LevelData[12];
 			for (int i = 0; i < 12; i++) {
-				this.LD [i] = new ManageData.LevelData ();
+				this.LD [i] = new LevelData ();
 			}
 		}
 	}
 	public int CurrentMap;
 	public int CurrentLevel;
-	public ManageData.MapData[] Map = new ManageData.MapData[3];
+	public MapData[] Map = new MapData[3];
 	/// <summary>
 	/// Overwritten on load and on every save with the sum of the per-level stars, so this default
 	/// only lasts until the first InitData.
@@ -55,16 +55,16 @@ public class ManageData : MonoBehaviour
 		this.InitData ();
 		// Kept across scene loads; OnDestroy saves, so progress is written when this object
 		// finally goes away.
-		UnityEngine.Object.DontDestroyOnLoad (this);
+		DontDestroyOnLoad (this);
 		if (this.CurrentMap >= 3) {
 			this.CurrentMap = 0;
 		}
 	}
 	private void InitData ()
 	{
-		this.Map [0] = new ManageData.MapData ();
-		this.Map [1] = new ManageData.MapData ();
-		this.Map [2] = new ManageData.MapData ();
+		this.Map [0] = new MapData ();
+		this.Map [1] = new MapData ();
+		this.Map [2] = new MapData ();
 		// The "DinoMapData" flag is written first by SaveData, so its presence means a full set of
 		// keys was saved at least once.
 		if (PlayerPrefs.HasKey ("DinoMapData")) {
@@ -98,7 +98,7 @@ public class ManageData : MonoBehaviour
 			this.bRate = PlayerPrefs.GetInt ("DinoMapData_bRate", 1);
 		} else {
 			this.bRate = 1;
-			UnityEngine.MonoBehaviour.print ("Go To NoKey");
+			print ("Go To NoKey");
 			for (int i = 0; i < 3; i++) {
 				this.Map [i].MapType = i;
 				this.Map [i].StarTotal = 36;
@@ -113,8 +113,8 @@ public class ManageData : MonoBehaviour
 				for (int j = 0; j < 12; j++) {
 					// Level names run 1..36 across maps, e.g. map 1 level 4 (j=3) gives 1*12+3+1 =
 					// "sce16".
-					int num = i * 12 + j + 1;
-					this.Map [i].LD [j].LevelName = "sce" + num;
+					int levelNumber = i * 12 + j + 1;
+					this.Map [i].LD [j].LevelName = "sce" + levelNumber;
 					this.Map [i].LD [j].Type = i;
 					this.Map [i].LD [j].BestScore = 0;
 					this.Map [i].LD [j].Star = 0;
@@ -142,32 +142,32 @@ public class ManageData : MonoBehaviour
 	}
 	public void SaveData ()
 	{
-		int num = 0;
+		int totalStar = 0;
 		PlayerPrefs.SetInt ("DinoMapData", 1);
 		for (int i = 0; i < 3; i++) {
-			int num2 = 0;
+			int mapStar = 0;
 			PlayerPrefs.SetInt ("DinoMapData_" + i + "_MapType", this.Map [i].MapType);
 			PlayerPrefs.SetInt ("DinoMapData_" + i + "_StarTotal", this.Map [i].StarTotal);
 			PlayerPrefs.SetInt ("DinoMapData_" + i + "_MapState", this.Map [i].MapState);
 			for (int j = 0; j < 12; j++) {
 				// StarGet and TotalStar are always recomputed from the per-level stars here, so
 				// any values set on the fields are ignored on save.
-				num2 += this.Map [i].LD [j].Star;
+				mapStar += this.Map [i].LD [j].Star;
 				PlayerPrefs.SetInt ("DinoMapData_" + i + "_LD_" + j + "_Type", this.Map [i].LD [j].Type);
 				PlayerPrefs.SetInt ("DinoMapData_" + i + "_LD_" + j + "_Star", this.Map [i].LD [j].Star);
 				PlayerPrefs.SetInt ("DinoMapData_" + i + "_LD_" + j + "_BestScore", this.Map [i].LD [j].BestScore);
 				PlayerPrefs.SetInt ("DinoMapData_" + i + "_LD_" + j + "_State", this.Map [i].LD [j].State);
 				PlayerPrefs.SetString ("DinoMapData_" + i + "_LD_" + j + "_LevelName", this.Map [i].LD [j].LevelName);
 			}
-			num += num2;
-			PlayerPrefs.SetInt ("DinoMapData_" + i + "_StarGet", num2);
+			totalStar += mapStar;
+			PlayerPrefs.SetInt ("DinoMapData_" + i + "_StarGet", mapStar);
 		}
 		if (this.CurrentMap >= 3) {
 			this.CurrentMap = 0;
 		}
 		PlayerPrefs.SetInt ("DinoMapData_CurrentMap", this.CurrentMap);
 		PlayerPrefs.SetInt ("DinoMapData_CurrentLevel", this.CurrentLevel);
-		PlayerPrefs.SetInt ("DinoMapData_TotalStar", num);
+		PlayerPrefs.SetInt ("DinoMapData_TotalStar", totalStar);
 		PlayerPrefs.SetInt ("DinoMapData_EnableMusic", this.EnableMusic);
 		PlayerPrefs.SetInt ("DinoMapData_EnableSound", this.EnableSound);
 		PlayerPrefs.SetInt ("DinoMapData_FoodType", this.FoodType);
@@ -180,21 +180,21 @@ public class ManageData : MonoBehaviour
 	/// </summary>
 	public void UnlockLevel (int mapindex, int index)
 	{
-		int num = 0;
+		int openCount = 0;
 		if (mapindex < 3) {
 			for (int i = 0; i < 12; i++) {
 				if (this.Map [mapindex].LD [i].State == 1 && this.Map [mapindex].LD [i].Star == 0) {
-					num++;
+					openCount++;
 				}
 			}
-			int num2 = 3 - num;
-			if (num2 > 0) {
+			int toOpen = 3 - openCount;
+			if (toOpen > 0) {
 				// Scans forward from index only; earlier locked levels stay locked.
 				for (int i = index; i < 12; i++) {
 					if (this.Map [mapindex].LD [i].State == 0) {
 						this.Map [mapindex].LD [i].State = 1;
-						num2--;
-						if (num2 == 0) {
+						toOpen--;
+						if (toOpen == 0) {
 							break;
 						}
 					}
