@@ -17,20 +17,20 @@ public class Dino : MonoBehaviour
 
     void InitAndroidCall()
     {
-        IntPtr activityClass = AndroidJNI.FindClass("com/unity3d/player/UnityPlayer");
-        IntPtr activityCtx = AndroidJNI.GetStaticFieldID(activityClass, "currentActivity", "Landroid/app/Activity;");
-        obj_Activity = AndroidJNI.NewGlobalRef(AndroidJNI.GetStaticObjectField(activityClass, activityCtx));
+        IntPtr cls_UnityPlayer = AndroidJNI.FindClass("com/unity3d/player/UnityPlayer");
+        IntPtr fid_Activity = AndroidJNI.GetStaticFieldID(cls_UnityPlayer, "currentActivity", "Landroid/app/Activity;");
+        obj_Activity = AndroidJNI.NewGlobalRef(AndroidJNI.GetStaticObjectField(cls_UnityPlayer, fid_Activity));
         cls_OurAppNameActivityClass = AndroidJNI.NewGlobalRef(AndroidJNI.FindClass("com/eltania/phisics/dinocn/Action_DinoActivity"));
     }
 
     public void CallAdDisplay(int pos)
     {
-        IntPtr mid_testCall = AndroidJNI.GetMethodID(cls_OurAppNameActivityClass, "StartAd", "(I)V");
+        IntPtr methodID = AndroidJNI.GetMethodID(cls_OurAppNameActivityClass, "StartAd", "(I)V");
         if(AndroidJNI.IsInstanceOf(obj_Activity, cls_OurAppNameActivityClass))
         {
             jvalue[] param = new jvalue[1];
             param[0].i = pos;
-            AndroidJNI.CallVoidMethod(obj_Activity, mid_testCall, param);
+            AndroidJNI.CallVoidMethod(obj_Activity, methodID, param);
         }
     }
 }

@@ -48,33 +48,33 @@ public class Intro : MonoBehaviour {
     
     void InitAndroidCall()
     {
-        IntPtr activityClass = AndroidJNI.FindClass("com/unity3d/player/UnityPlayer");
-        IntPtr activityCtx = AndroidJNI.GetStaticFieldID(activityClass, "currentActivity", "Landroid/app/Activity;");
-        obj_Activity = AndroidJNI.NewGlobalRef(AndroidJNI.GetStaticObjectField(activityClass, activityCtx));
+        IntPtr cls_UnityPlayer = AndroidJNI.FindClass("com/unity3d/player/UnityPlayer");
+        IntPtr fid_Activity = AndroidJNI.GetStaticFieldID(cls_UnityPlayer, "currentActivity", "Landroid/app/Activity;");
+        obj_Activity = AndroidJNI.NewGlobalRef(AndroidJNI.GetStaticObjectField(cls_UnityPlayer, fid_Activity));
         cls_OurAppNameActivityClass = AndroidJNI.NewGlobalRef(AndroidJNI.FindClass("com/eltania/phisics/dinocn/Action_DinoActivity"));
     }
     
     void CallAdDisplay(int pos)
     {
-        IntPtr mid_testCall = AndroidJNI.GetMethodID(cls_OurAppNameActivityClass, "StartAd", "(I)V");
+        IntPtr methodID = AndroidJNI.GetMethodID(cls_OurAppNameActivityClass, "StartAd", "(I)V");
         // The call is made only when the current activity is the expected activity class;
         // otherwise nothing happens.
         if(AndroidJNI.IsInstanceOf(obj_Activity, cls_OurAppNameActivityClass))
         {
             jvalue[] param = new jvalue[1];
             param[0].i = pos;
-            AndroidJNI.CallVoidMethod(obj_Activity, mid_testCall, param);
+            AndroidJNI.CallVoidMethod(obj_Activity, methodID, param);
         }
     }
        
     void CallAdClose()
     {
-        IntPtr mid_testCall = AndroidJNI.GetMethodID(cls_OurAppNameActivityClass, "EndAd", "()V");
+        IntPtr methodID = AndroidJNI.GetMethodID(cls_OurAppNameActivityClass, "EndAd", "()V");
         if(AndroidJNI.IsInstanceOf(obj_Activity, cls_OurAppNameActivityClass))
         {
             // EndAd takes no arguments, so the single element of this array is never read.
             jvalue[] param = new jvalue[1];
-            AndroidJNI.CallVoidMethod(obj_Activity, mid_testCall, param);
+            AndroidJNI.CallVoidMethod(obj_Activity, methodID, param);
         }
     }
     

@@ -110,46 +110,46 @@ public class Level : MonoBehaviour {
 
     void InitAndroidCall()
     {
-        IntPtr activityClass = AndroidJNI.FindClass("com/unity3d/player/UnityPlayer");
-        IntPtr activityCtx = AndroidJNI.GetStaticFieldID(activityClass, "currentActivity", "Landroid/app/Activity;");
-        obj_Activity = AndroidJNI.NewGlobalRef(AndroidJNI.GetStaticObjectField(activityClass, activityCtx));
+        IntPtr cls_UnityPlayer = AndroidJNI.FindClass("com/unity3d/player/UnityPlayer");
+        IntPtr fid_Activity = AndroidJNI.GetStaticFieldID(cls_UnityPlayer, "currentActivity", "Landroid/app/Activity;");
+        obj_Activity = AndroidJNI.NewGlobalRef(AndroidJNI.GetStaticObjectField(cls_UnityPlayer, fid_Activity));
         cls_OurAppNameActivityClass = AndroidJNI.NewGlobalRef(AndroidJNI.FindClass("com/eltania/phisics/dinocn/Action_DinoActivity"));
     }
     
     void CallAdDisplay(int pos)
     {
-        IntPtr mid_testCall = AndroidJNI.GetMethodID(cls_OurAppNameActivityClass, "StartAd", "(I)V");
+        IntPtr methodID = AndroidJNI.GetMethodID(cls_OurAppNameActivityClass, "StartAd", "(I)V");
         if(AndroidJNI.IsInstanceOf(obj_Activity, cls_OurAppNameActivityClass))
         {
             jvalue[] param = new jvalue[1];
             param[0].i = pos;
-            AndroidJNI.CallVoidMethod(obj_Activity, mid_testCall, param);
+            AndroidJNI.CallVoidMethod(obj_Activity, methodID, param);
         }
     }
     
     void CallAdClose()
     {
-        IntPtr mid_testCall = AndroidJNI.GetMethodID(cls_OurAppNameActivityClass, "EndAd", "()V");
+        IntPtr methodID = AndroidJNI.GetMethodID(cls_OurAppNameActivityClass, "EndAd", "()V");
         if(AndroidJNI.IsInstanceOf(obj_Activity, cls_OurAppNameActivityClass))
         {
             jvalue[] param = new jvalue[1];
-            AndroidJNI.CallVoidMethod(obj_Activity, mid_testCall, param);
+            AndroidJNI.CallVoidMethod(obj_Activity, methodID, param);
         }
     }
     
     bool ShowRateDlg()
     {
-        bool dfd1 = false;
-        IntPtr mid_testCall = AndroidJNI.GetMethodID(cls_OurAppNameActivityClass, "StartRateDlg", "(I)Z");
+        bool bRet = false;
+        IntPtr methodID = AndroidJNI.GetMethodID(cls_OurAppNameActivityClass, "StartRateDlg", "(I)Z");
         if (AndroidJNI.IsInstanceOf(obj_Activity, cls_OurAppNameActivityClass))
         {
             jvalue[] param = new jvalue[1];
             // The method takes an int and returns true when the dialog was shown; false also comes
             // back when the activity class does not match.
             param[0].i = 10000;
-            dfd1 = AndroidJNI.CallBooleanMethod(obj_Activity, mid_testCall, param);
+            bRet = AndroidJNI.CallBooleanMethod(obj_Activity, methodID, param);
         }
-        return dfd1;
+        return bRet;
     }
 
     /// <summary>

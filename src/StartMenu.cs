@@ -136,21 +136,21 @@ public class StartMenu : MonoBehaviour
 
     private void CallMoreActivity()
     {
-        System.IntPtr AdClose_ID = AndroidJNI.GetMethodID(cls_OurAppNameActivityClass, "gaShowMoreGame", "()V");
+        System.IntPtr MoreGame_ID = AndroidJNI.GetMethodID(cls_OurAppNameActivityClass, "gaShowMoreGame", "()V");
         if (AndroidJNI.IsInstanceOf(obj_Activity, cls_OurAppNameActivityClass))
         {
             jvalue[] parameter = new jvalue[1];
-            AndroidJNI.CallVoidMethod(obj_Activity, AdClose_ID, parameter);
+            AndroidJNI.CallVoidMethod(obj_Activity, MoreGame_ID, parameter);
         }
     }
 
     private void CallAdSplash()
     {
-        System.IntPtr AdClose_ID = AndroidJNI.GetMethodID(cls_OurAppNameActivityClass, "adsplashActivty", "()V");
+        System.IntPtr AdSplash_ID = AndroidJNI.GetMethodID(cls_OurAppNameActivityClass, "adsplashActivty", "()V");
         if (AndroidJNI.IsInstanceOf(obj_Activity, cls_OurAppNameActivityClass))
         {
             jvalue[] parameter = new jvalue[1];
-            AndroidJNI.CallVoidMethod(obj_Activity, AdClose_ID, parameter);
+            AndroidJNI.CallVoidMethod(obj_Activity, AdSplash_ID, parameter);
         }
     }
 
