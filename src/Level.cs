@@ -12,13 +12,13 @@ public class Level : MonoBehaviour {
     /// Counts the stars already shown; star 1 appears in Update and each starover call reveals the
     /// next.
     /// </summary>
-    private int StartIndex = 1;
+    private int StarIndex = 1;
     private GameObject[] gostararray = new GameObject[3];
     private bool bStart;
     private bool bLeaveFade;
     private GameObject ObjBg;
     private LevelMan levman;
-    private bool bDiplayZhen;
+    private bool bDisplayZhen;
 	public GameObject ZhenObj;
 	/// <summary>
 	/// Input is handled only while the shared button layer equals 1; the purchase dialog sets it to
@@ -153,24 +153,24 @@ public class Level : MonoBehaviour {
     }
 
     /// <summary>
-    /// Called per star animation; when StartIndex reaches 3 with a 3-star result, the four particle
+    /// Called per star animation; when StarIndex reaches 3 with a 3-star result, the four particle
     /// systems fire once.
     /// </summary>
     public void starover()
     {
-        StartIndex++;
-        if (StartIndex <= ld.Star)
+        StarIndex++;
+        if (StarIndex <= ld.Star)
         {
-            gostararray[StartIndex - 1].active = true;
-            exSpriteAnimation anim = (exSpriteAnimation)gostararray[StartIndex - 1].GetComponent(typeof(exSpriteAnimation));
+            gostararray[StarIndex - 1].active = true;
+            exSpriteAnimation anim = (exSpriteAnimation)gostararray[StarIndex - 1].GetComponent(typeof(exSpriteAnimation));
             anim.PlayDefault();
             GameObject go = GameObject.Instantiate(bomb) as GameObject;
             // The effect is placed 2 units closer to the camera in z so it draws in front of the
             // star.
-            go.transform.position = new Vector3(gostararray[StartIndex - 1].transform.position.x, gostararray[StartIndex - 1].transform.position.y, gostararray[StartIndex - 1].transform.position.z - 2.0f);
+            go.transform.position = new Vector3(gostararray[StarIndex - 1].transform.position.x, gostararray[StarIndex - 1].transform.position.y, gostararray[StarIndex - 1].transform.position.z - 2.0f);
             sd.PlaySource("star", false, 1);
         }
-        if (((StartIndex == 3)) && (ld.Star == 3))
+        if ((StarIndex == 3) && (ld.Star == 3))
         {
             GameObject g1 = GameObject.Find("Particle System Left");
             ParticleEmitter pm1 = (ParticleEmitter)g1.GetComponent(typeof(ParticleEmitter));
@@ -210,7 +210,7 @@ public class Level : MonoBehaviour {
             }
         }
         // All input is ignored until every earned star has been revealed.
-        if (StartIndex <= ld.Star)
+        if (StarIndex <= ld.Star)
         {
             return;
         }
@@ -279,12 +279,12 @@ public class Level : MonoBehaviour {
                     else
                     {
                         // Past index 10 the purchase dialog opens at most once per screen, using
-                        // bDiplayZhen; a second press goes on to the next map.
-                        if (MMScript.mmstatic.isBuyFruit() == 0 && gd.CurrentLevel >= 5 && !bDiplayZhen && gd.CurrentMap == 0)
+                        // bDisplayZhen; a second press goes on to the next map.
+                        if (MMScript.mmstatic.isBuyFruit() == 0 && gd.CurrentLevel >= 5 && !bDisplayZhen && gd.CurrentMap == 0)
                         {
                             MMScript.mmstatic.SetButLayer(2);
                             MMScript.mmstatic.ActiveObjectWithParent(ZhenObj, true);
-                            bDiplayZhen = true;
+                            bDisplayZhen = true;
                         }
                         else
                         {
@@ -296,7 +296,6 @@ public class Level : MonoBehaviour {
                             {
                                 gd.CurrentMap++;
                                 gd.CurrentLevel = 0;
-                                ManageData.LevelData ld = gd.Map[gd.CurrentMap].LD[gd.CurrentLevel];
                                 Application.LoadLevel("biglevel");
                             }
                             else
@@ -308,7 +307,6 @@ public class Level : MonoBehaviour {
                 }
                 else if (hitt.transform.gameObject.name == "LevMenu")
                 {
-                    bool dfdf = false;
                     if (levman == null)
                     {
                         levman = (LevelMan)MainCam.GetComponent(typeof(LevelMan));
@@ -318,12 +316,9 @@ public class Level : MonoBehaviour {
                         exSprite s1 = (exSprite)hitt.transform.gameObject.GetComponent(typeof(exSprite));
                         s1.SetSprite(s1.atlas, s1.atlas.GetIndexByName("lcf_btn_menu_up"));
                     }
-                    if (!dfdf)
-                    {
-                        exSprite s = (exSprite)hitt.transform.gameObject.GetComponent(typeof(exSprite));
-                        s.SetSprite(s.atlas, s.atlas.GetIndexByName("lcf_btn_menu_down"));
-                        Application.LoadLevel("smalllevel");
-                    }
+                    exSprite s = (exSprite)hitt.transform.gameObject.GetComponent(typeof(exSprite));
+                    s.SetSprite(s.atlas, s.atlas.GetIndexByName("lcf_btn_menu_down"));
+                    Application.LoadLevel("smalllevel");
                 }
             }
         }
