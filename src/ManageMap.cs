@@ -7,7 +7,7 @@ public class ManageMap : MonoBehaviour
 	/// Message IDs used here: 1 while the pointer is down, 2 on release.
 	/// </summary>
 	public delegate void JointMessageObj (GameObject Src, int MessageID, Vector3 pos);
-	public event ManageMap.JointMessageObj JointMes;
+	public event JointMessageObj JointMes;
 	public Texture LockSel2;
 	public Texture LockSel3;
 	private ManageData md;
@@ -24,7 +24,7 @@ public class ManageMap : MonoBehaviour
 	private int state;
 	private float DestPosx;
 	private ManageData gd;
-	private GameObject Carmera;
+	private GameObject MainCam;
 	private bool bMove;
 	private Sound sd;
 	public GameObject PreUnblock2;
@@ -67,10 +67,10 @@ public class ManageMap : MonoBehaviour
 			}
 		}
 		// Scrolls the page strip so the current map is centred, e.g. map 2 puts it at x = -760.
-		this.mpob.transform.position = new Vector3 ((float)(0 - this.gd.CurrentMap) * (float)this.Dis, this.mpob.transform.position.y, this.mpob.transform.position.z);
-		this.StartPosx = (float)(0 - this.gd.CurrentMap) * (float)this.Dis;
+		this.mpob.transform.position = new Vector3 (-this.gd.CurrentMap * this.Dis, this.mpob.transform.position.y, this.mpob.transform.position.z);
+		this.StartPosx = -this.gd.CurrentMap * this.Dis;
 		this.state = 0;
-		this.Carmera = GameObject.Find ("Main Camera");
+		this.MainCam = GameObject.Find ("Main Camera");
 		this.DisplayMap ();
 	}
 	private void InitAndroidCall ()
@@ -85,9 +85,9 @@ public class ManageMap : MonoBehaviour
 		IntPtr methodID = AndroidJNI.GetMethodID (this.cls_OurAppNameActivityClass, "StartAd", "(I)V");
 		// The ad call is skipped when the running activity is not the app's own activity class.
 		if (AndroidJNI.IsInstanceOf (this.obj_Activity, this.cls_OurAppNameActivityClass)) {
-			jvalue[] array = new jvalue[1];
-			array [0].i = pos;
-			AndroidJNI.CallVoidMethod (this.obj_Activity, methodID, array);
+			jvalue[] parameter = new jvalue[1];
+			parameter [0].i = pos;
+			AndroidJNI.CallVoidMethod (this.obj_Activity, methodID, parameter);
 		}
 	}
 	private void CallAdClose ()
@@ -96,8 +96,8 @@ public class ManageMap : MonoBehaviour
 		if (AndroidJNI.IsInstanceOf (this.obj_Activity, this.cls_OurAppNameActivityClass)) {
 			// EndAd takes no arguments; the one-element array is passed but not read by a ()V
 			// method.
-			jvalue[] array = new jvalue[1];
-			AndroidJNI.CallVoidMethod (this.obj_Activity, methodID, array);
+			jvalue[] parameter = new jvalue[1];
+			AndroidJNI.CallVoidMethod (this.obj_Activity, methodID, parameter);
 		}
 	}
 	private void DisplayMap ()
@@ -105,47 +105,46 @@ public class ManageMap : MonoBehaviour
 		// States 0 and 1 show the locked texture; 0 also shows the unlock prompt. Higher states
 		// hide the lock overlay.
 		if (this.gd.Map [1].MapState == 0 || this.gd.Map [1].MapState == 1) {
-			GameObject gameObject = GameObject.Find ("MapSel2");
-			gameObject.renderer.materials [0].mainTexture = this.LockSel2;
+			GameObject mapSel2 = GameObject.Find ("MapSel2");
+			mapSel2.renderer.materials [0].mainTexture = this.LockSel2;
 			if (this.gd.Map [1].MapState == 0) {
 				this.PreUnblock2.active = true;
 			} else {
 				this.PreUnblock2.active = false;
 			}
 		} else {
-			GameObject gameObject2 = GameObject.Find ("Lock2");
-			gameObject2.active = false;
+			GameObject lock2 = GameObject.Find ("Lock2");
+			lock2.active = false;
 			this.PreUnblock2.active = false;
 		}
 		if (this.gd.Map [2].MapState == 0 || this.gd.Map [2].MapState == 1) {
-			GameObject gameObject3 = GameObject.Find ("MapSel3");
-			gameObject3.renderer.materials [0].mainTexture = this.LockSel3;
+			GameObject mapSel3 = GameObject.Find ("MapSel3");
+			mapSel3.renderer.materials [0].mainTexture = this.LockSel3;
 			if (this.gd.Map [2].MapState == 0) {
 				this.PreUnblock3.active = true;
 			} else {
 				this.PreUnblock3.active = false;
 			}
 		} else {
-			GameObject gameObject4 = GameObject.Find ("Lock3");
-			gameObject4.active = false;
+			GameObject lock3 = GameObject.Find ("Lock3");
+			lock3.active = false;
 			this.PreUnblock3.active = false;
 		}
 	}
 	private void DealMouseDown ()
 	{
-		Ray ray = this.Carmera.camera.ScreenPointToRay (Input.mousePosition);
+		Ray ray = this.MainCam.camera.ScreenPointToRay (Input.mousePosition);
 		// Layer mask 256 limits the ray to layer 8, so only objects on that layer react to taps.
 		Physics.Raycast (ray, out this.hitt, float.PositiveInfinity, 256);
 		if (null != this.hitt.transform) {
-			GameObject gameObject = this.hitt.transform.gameObject;
-			this.OnJointMes (gameObject, 1, this.hitt.point);
+			this.OnJointMes (this.hitt.transform.gameObject, 1, this.hitt.point);
 		} else {
 			this.OnJointMes (null, 1, this.hitt.point);
 		}
 	}
 	private void DealMouseUp ()
 	{
-		Ray ray = this.Carmera.camera.ScreenPointToRay (Input.mousePosition);
+		Ray ray = this.MainCam.camera.ScreenPointToRay (Input.mousePosition);
 		Physics.Raycast (ray, out this.hitt, float.PositiveInfinity, 256);
 		if (null != this.hitt.transform) {
 			if (this.hitt.transform.gameObject.name == "MapSel1") {
@@ -167,8 +166,8 @@ public class ManageMap : MonoBehaviour
 					Application.LoadLevel ("smalllevel");
 				}
 			} else if (this.hitt.transform.gameObject.name == "back") {
-				exSprite exSprite = (exSprite)this.hitt.transform.gameObject.GetComponent (typeof(exSprite));
-				exSprite.SetSprite (exSprite.atlas, exSprite.atlas.GetIndexByName ("ms_btn_back_down"), false);
+				exSprite sp = (exSprite)this.hitt.transform.gameObject.GetComponent (typeof(exSprite));
+				sp.SetSprite (sp.atlas, sp.atlas.GetIndexByName ("ms_btn_back_down"), false);
 				Application.LoadLevel ("start");
 			}
 			// Sent after any scene load request so listeners can reset their pressed sprites.
@@ -214,14 +213,14 @@ public class ManageMap : MonoBehaviour
 				} else {
 					// Compared with three page widths, so this edge check matches a fourth page
 					// position rather than the third page at -760.
-					if (this.StartPosx == (float)(0 - this.Dis * 3)) {
+					if (this.StartPosx == -this.Dis * 3) {
 						if (Input.GetTouch (0).deltaPosition.x > 0f) {
 							this.mpob.transform.Translate (Input.GetTouch (0).deltaPosition.x, 0f, 0f);
 						} else {
 							this.state = 0;
 						}
 					} else {
-						if (this.StartPosx > (float)(0 - this.Dis * 3) && this.StartPosx < 0f) {
+						if (this.StartPosx > -this.Dis * 3 && this.StartPosx < 0f) {
 							this.mpob.transform.Translate (Input.GetTouch (0).deltaPosition.x, 0f, 0f);
 						}
 					}
@@ -236,24 +235,24 @@ public class ManageMap : MonoBehaviour
 					// On release the strip snaps one page in the drag direction; state 3 moves
 					// left, state 2 moves right.
 					if (this.mpob.transform.position.x < this.StartPosx) {
-						if (this.mpob.transform.position.x >= this.StartPosx - (float)this.Dis) {
+						if (this.mpob.transform.position.x >= this.StartPosx - this.Dis) {
 							this.state = 3;
-							this.DestPosx = this.StartPosx - (float)this.Dis;
+							this.DestPosx = this.StartPosx - this.Dis;
 						} else {
-							if (this.mpob.transform.position.x < this.StartPosx - (float)this.Dis) {
+							if (this.mpob.transform.position.x < this.StartPosx - this.Dis) {
 								this.state = 2;
-								this.DestPosx = this.StartPosx - (float)this.Dis;
+								this.DestPosx = this.StartPosx - this.Dis;
 							}
 						}
 					} else {
 						if (this.mpob.transform.position.x > this.StartPosx) {
-							if (this.mpob.transform.position.x <= this.StartPosx + (float)this.Dis) {
+							if (this.mpob.transform.position.x <= this.StartPosx + this.Dis) {
 								this.state = 2;
-								this.DestPosx = this.StartPosx + (float)this.Dis;
+								this.DestPosx = this.StartPosx + this.Dis;
 							} else {
-								if (this.mpob.transform.position.x > this.StartPosx + (float)this.Dis) {
+								if (this.mpob.transform.position.x > this.StartPosx + this.Dis) {
 									this.state = 3;
-									this.DestPosx = this.StartPosx + (float)this.Dis;
+									this.DestPosx = this.StartPosx + this.Dis;
 								}
 							}
 						} else {
@@ -266,7 +265,7 @@ public class ManageMap : MonoBehaviour
 			}
 		} else {
 			if (this.state == 2) {
-				this.mpob.transform.Translate ((float)this.Shudu * Time.deltaTime, 0f, 0f);
+				this.mpob.transform.Translate (this.Shudu * Time.deltaTime, 0f, 0f);
 				// Clamps the overshoot to the exact page position and makes it the new resting
 				// point.
 				if (this.mpob.transform.position.x >= this.DestPosx) {
@@ -277,7 +276,7 @@ public class ManageMap : MonoBehaviour
 				}
 			} else {
 				if (this.state == 3) {
-					this.mpob.transform.Translate ((float)(0 - this.Shudu) * Time.deltaTime, 0f, 0f);
+					this.mpob.transform.Translate (-this.Shudu * Time.deltaTime, 0f, 0f);
 					if (this.mpob.transform.position.x <= this.DestPosx) {
 						this.mpob.transform.position = new Vector3 (this.DestPosx, this.mpob.transform.position.y, this.mpob.transform.position.z);
 						this.StartPosx = this.DestPosx;
