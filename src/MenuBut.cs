@@ -28,22 +28,22 @@ public class MenuBut : MonoBehaviour
 				Ray ray = camera.ScreenPointToRay (Input.mousePosition);
 				// Layer mask 256 restricts hits to layer 8.
 				Physics.Raycast (ray, out this.hitt, float.PositiveInfinity, 256);
-				if (null != this.hitt.transform && this.hitt.transform.gameObject == base.gameObject) {
+				if (null != this.hitt.transform && this.hitt.transform.gameObject == gameObject) {
 					this.clickname = this.hitt.transform.gameObject.name;
-					exSprite exSprite = (exSprite)base.GetComponent (typeof(exSprite));
+					exSprite sp = (exSprite)GetComponent (typeof(exSprite));
 					if (this.downName.Length > 0) {
-						int indexByName = exSprite.atlas.GetIndexByName (this.downName);
-						if (indexByName != exSprite.index) {
-							exSprite.SetSprite (exSprite.atlas, indexByName, false);
+						int index = sp.atlas.GetIndexByName (this.downName);
+						if (index != sp.index) {
+							sp.SetSprite (sp.atlas, index, false);
 						}
 					}
 				} else {
 					this.clickname = string.Empty;
-					exSprite exSprite2 = (exSprite)base.GetComponent (typeof(exSprite));
+					exSprite sp = (exSprite)GetComponent (typeof(exSprite));
 					if (this.upName.Length > 0) {
-						int indexByName2 = exSprite2.atlas.GetIndexByName (this.upName);
-						if (indexByName2 != exSprite2.index) {
-							exSprite2.SetSprite (exSprite2.atlas, indexByName2, false);
+						int index = sp.atlas.GetIndexByName (this.upName);
+						if (index != sp.index) {
+							sp.SetSprite (sp.atlas, index, false);
 						}
 					}
 				}
@@ -51,16 +51,16 @@ public class MenuBut : MonoBehaviour
 			return;
 		}
 		if (Input.GetMouseButtonUp (0)) {
-			Camera camera2 = (Camera)GameObject.Find ("Main Camera").GetComponent (typeof(Camera));
-			if (camera2 != null) {
-				Ray ray2 = camera2.ScreenPointToRay (Input.mousePosition);
-				Physics.Raycast (ray2, out this.hitt, float.PositiveInfinity, 256);
-				if (null != this.hitt.transform && this.hitt.transform.gameObject == base.gameObject) {
-					exSprite exSprite3 = (exSprite)base.GetComponent (typeof(exSprite));
+			Camera camera = (Camera)GameObject.Find ("Main Camera").GetComponent (typeof(Camera));
+			if (camera != null) {
+				Ray ray = camera.ScreenPointToRay (Input.mousePosition);
+				Physics.Raycast (ray, out this.hitt, float.PositiveInfinity, 256);
+				if (null != this.hitt.transform && this.hitt.transform.gameObject == gameObject) {
+					exSprite sp = (exSprite)GetComponent (typeof(exSprite));
 					if (this.upName.Length > 0) {
-						int indexByName3 = exSprite3.atlas.GetIndexByName (this.upName);
-						if (indexByName3 != exSprite3.index) {
-							exSprite3.SetSprite (exSprite3.atlas, indexByName3, false);
+						int index = sp.atlas.GetIndexByName (this.upName);
+						if (index != sp.index) {
+							sp.SetSprite (sp.atlas, index, false);
 						}
 					}
 					if (this.clickname == this.hitt.transform.gameObject.name) {
@@ -77,20 +77,20 @@ public class MenuBut : MonoBehaviour
 								Application.LoadLevel (Application.loadedLevelName);
 							} else {
 								if (this.hitt.transform.gameObject.name.IndexOf ("HintsButton") >= 0) {
-									GameObject gameObject = GameObject.Find ("MapData");
-									ManageData manageData = (ManageData)gameObject.GetComponent (typeof(ManageData));
+									GameObject mapobj = GameObject.Find ("MapData");
+									ManageData gd = (ManageData)mapobj.GetComponent (typeof(ManageData));
 									// The hint is requested for the level's slot across all maps.
-									MMScript.mmstatic.BuyLevelHint (manageData.CurrentMap * 12 + manageData.CurrentLevel);
+									MMScript.mmstatic.BuyLevelHint (gd.CurrentMap * 12 + gd.CurrentLevel);
 								}
 							}
 						}
 					}
 				} else {
-					exSprite exSprite4 = (exSprite)base.GetComponent (typeof(exSprite));
+					exSprite sp = (exSprite)GetComponent (typeof(exSprite));
 					if (this.upName.Length > 0) {
-						int indexByName4 = exSprite4.atlas.GetIndexByName (this.upName);
-						if (indexByName4 != exSprite4.index) {
-							exSprite4.SetSprite (exSprite4.atlas, indexByName4, false);
+						int index = sp.atlas.GetIndexByName (this.upName);
+						if (index != sp.index) {
+							sp.SetSprite (sp.atlas, index, false);
 						}
 					}
 				}
@@ -98,24 +98,24 @@ public class MenuBut : MonoBehaviour
 			return;
 		}
 		// While held, the sprite follows whether the pointer is still over this button.
-		Camera camera3 = (Camera)GameObject.Find ("Main Camera").GetComponent (typeof(Camera));
-		if (camera3 != null) {
-			Ray ray3 = camera3.ScreenPointToRay (Input.mousePosition);
-			Physics.Raycast (ray3, out this.hitt, float.PositiveInfinity, 256);
-			if (null != this.hitt.transform && this.hitt.transform.gameObject == base.gameObject) {
-				exSprite exSprite5 = (exSprite)base.GetComponent (typeof(exSprite));
+		Camera heldCamera = (Camera)GameObject.Find ("Main Camera").GetComponent (typeof(Camera));
+		if (heldCamera != null) {
+			Ray heldRay = heldCamera.ScreenPointToRay (Input.mousePosition);
+			Physics.Raycast (heldRay, out this.hitt, float.PositiveInfinity, 256);
+			if (null != this.hitt.transform && this.hitt.transform.gameObject == gameObject) {
+				exSprite sp = (exSprite)GetComponent (typeof(exSprite));
 				if (this.downName.Length > 0) {
-					int indexByName5 = exSprite5.atlas.GetIndexByName (this.downName);
-					if (indexByName5 != exSprite5.index) {
-						exSprite5.SetSprite (exSprite5.atlas, indexByName5, false);
+					int index = sp.atlas.GetIndexByName (this.downName);
+					if (index != sp.index) {
+						sp.SetSprite (sp.atlas, index, false);
 					}
 				}
 			} else {
-				exSprite exSprite6 = (exSprite)base.GetComponent (typeof(exSprite));
+				exSprite sp = (exSprite)GetComponent (typeof(exSprite));
 				if (this.upName.Length > 0) {
-					int indexByName6 = exSprite6.atlas.GetIndexByName (this.upName);
-					if (indexByName6 != exSprite6.index) {
-						exSprite6.SetSprite (exSprite6.atlas, indexByName6, false);
+					int index = sp.atlas.GetIndexByName (this.upName);
+					if (index != sp.index) {
+						sp.SetSprite (sp.atlas, index, false);
 					}
 				}
 			}
