@@ -61,10 +61,6 @@ public class HintMan : MonoBehaviour {
             MMScript.mmstatic.SetDisplayHint(1);
             Application.LoadLevel(Application.loadedLevel);
         }
-        else
-        {
-            
-        }
     }
 	
 	

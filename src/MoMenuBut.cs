@@ -191,7 +191,7 @@ public class MoMenuBut : MonoBehaviour
             else
             {
                 GameObject ob = GameObject.Find("ManageMap");
-                ManageMap gm = (ManageMap)ob.gameObject.GetComponent(typeof(ManageMap));
+                ManageMap gm = (ManageMap)ob.GetComponent(typeof(ManageMap));
                 gm.DisplayPreHint2();
             }
         }
@@ -205,7 +205,7 @@ public class MoMenuBut : MonoBehaviour
             else
             {
                 GameObject ob = GameObject.Find("ManageMap");
-                ManageMap gm = (ManageMap)ob.gameObject.GetComponent(typeof(ManageMap));
+                ManageMap gm = (ManageMap)ob.GetComponent(typeof(ManageMap));
                 gm.DisplayPreHint3();
             }
         }

@@ -153,7 +153,7 @@ public class RecvTouch : MonoBehaviour
     {
         if (Input.GetMouseButton(0))
         {           
-            Ray ray = (camgo.camera).ScreenPointToRay(Input.mousePosition);
+            Ray ray = camgo.camera.ScreenPointToRay(Input.mousePosition);
 
             Physics.Raycast(ray, out hitt, Mathf.Infinity, 1 << 8);
             if (null != hitt.transform)
@@ -169,7 +169,7 @@ public class RecvTouch : MonoBehaviour
         }
         else if (Input.GetMouseButtonUp(0))
         {
-            Ray ray = (camgo.camera).ScreenPointToRay(Input.mousePosition);
+            Ray ray = camgo.camera.ScreenPointToRay(Input.mousePosition);
             Physics.Raycast(ray, out hitt, Mathf.Infinity, 1 << 8);
             if (null != hitt.transform)
             {

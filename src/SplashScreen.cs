@@ -56,10 +56,6 @@ public class SplashScreen : MonoBehaviour
     {
         oldCam = Camera.main;
         oldCamGO = Camera.main.gameObject;
-        Camera screen_cam = (Camera)oldCam.GetComponent(typeof(Camera));
-        // pc_screenwidth is computed but not used below.
-        float pc_screenheight = 854;
-        float pc_screenwidth = pc_screenheight * screen_cam.aspect;
         //initialize the positions
         if (logoPositioning == LogoPositioning.Centered)
         {

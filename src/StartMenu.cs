@@ -62,9 +62,6 @@ public class StartMenu : MonoBehaviour
         DisplayStarNum();
         DisplaySound();
         DisplayMusic();
-        GameObject mmlogo = GameObject.Find("MMObj");
-        // mmp is not used; the Update loop looks up MMObj again if mms is empty.
-        MMScript mmp = (MMScript)mmlogo.GetComponent(typeof(MMScript));
         FoodAni = GameObject.Find("FoodAnim");
         FoodAni.active = false;
         FoodTips = GameObject.Find("FoodTips");
