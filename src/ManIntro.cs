@@ -7,9 +7,9 @@ public class ManIntro : MonoBehaviour
 	{
 		GameObject cam=GameObject.Find("Main Camera");
 		Camera camera=(Camera)cam.GetComponent(typeof(Camera));
-		float	sw=854;
-		float	wsw=sw*camera.aspect;
-		if(600<wsw){
+		float	screenHeight=854;
+		float	screenWidth=screenHeight*camera.aspect;
+		if(600<screenWidth){
 			GameObject bg=GameObject.Find("bg1");
 			bg.transform.position=new Vector3(640.5f,0,800);
 			return;

@@ -36,7 +36,7 @@ public class SelClick : MonoBehaviour
         sd = (Sound)gSound.GetComponent(typeof(Sound));
         // Cached before DisplayMapStar hides them, because GameObject.Find cannot find inactive
         // objects later.
-        SavaObj();
+        SaveObj();
         LockObj = GameObject.Find("Lock" + (MapIndex + 1));
         // Star data is read only for the first three maps.
         if (MapIndex < 3)
@@ -68,7 +68,7 @@ public class SelClick : MonoBehaviour
         sd.PlaySource("ShotPs", false, 1);
     }
 
-    private void SavaObj()
+    private void SaveObj()
     {
         obSingal = GameObject.Find("Sel" + (MapIndex + 1) + "singal");
         Num1 = GameObject.Find("GSel" + (MapIndex + 1) + "Num1");

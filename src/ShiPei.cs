@@ -12,8 +12,8 @@ public class ShiPei : MonoBehaviour
         Camera ca = (Camera)ob.GetComponent(typeof(Camera));
         // Width = 854 × camera aspect, so an aspect of 1.5 gives 1281. Sprites already wider are
         // never narrowed.
-        float fOrginHeight = 854.0f;
-        float fWid = fOrginHeight * ca.aspect;
+        float fOriginHeight = 854.0f;
+        float fWid = fOriginHeight * ca.aspect;
         exSprite ex = (exSprite)this.GetComponent(typeof(exSprite));
         if (ex.width < fWid)
         {
