@@ -1,4 +1,4 @@
-// Stand-in for the Unity 3 engine (UnityEngine.dll), part 6: AndroidJNI, jvalue, AndroidJavaClass and
+// Stand-in for the Unity 3 engine (UnityEngine.dll): AndroidJNI, jvalue, AndroidJavaClass and
 // AndroidJavaObject. Java classes resolve to the stand-ins of stubs/Android by their last name segment, and
 // methods are called there by name. As on the phone, where each frame runs inside one native call, a local
 // reference (FindClass, GetStaticObjectField) lasts until the frame ends; NewGlobalRef makes one that stays.

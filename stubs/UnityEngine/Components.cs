@@ -1,4 +1,4 @@
-// Stand-in for the Unity 3 engine (UnityEngine.dll), part 5: audio with its timing, and the rendering, physics
+// Stand-in for the Unity 3 engine (UnityEngine.dll): audio with its timing, and the rendering, physics
 // and particle components as fields that hold what the scripts set (nothing is drawn or simulated).
 using System;
 

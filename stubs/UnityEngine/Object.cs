@@ -1,4 +1,4 @@
-// Stand-in for the Unity 3 engine (UnityEngine.dll), part 1: Object, GameObject, Component, Transform and
+// Stand-in for the Unity 3 engine (UnityEngine.dll): Object, GameObject, Component, Transform and
 // MonoBehaviour. Nothing is drawn; objects live in one scene list that Player runs frame by frame.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Stand-in for the Unity 3 engine (UnityEngine.dll), part 3: the orthographic camera and box raycasts. One screen
+// Stand-in for the Unity 3 engine (UnityEngine.dll): the orthographic camera and box raycasts. One screen
 // pixel is one world unit, the screen's centre at the camera's x,y; no physics is simulated.
 namespace UnityEngine
 {

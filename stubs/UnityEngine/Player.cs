@@ -1,4 +1,4 @@
-// Stand-in for the Unity 3 engine (UnityEngine.dll), part 2: the frame loop and scene loading (Player, the
+// Stand-in for the Unity 3 engine (UnityEngine.dll): the frame loop and scene loading (Player, the
 // stand-in's only class of its own, which the host drives), Application, Time, Input, Screen, PlayerPrefs, Debug.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Stand-in for the Unity 3 engine (UnityEngine.dll), part 4: the value types and Mathf.
+// Stand-in for the Unity 3 engine (UnityEngine.dll): the value types and Mathf.
 using System;
 
 namespace UnityEngine
