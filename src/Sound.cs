@@ -57,21 +57,21 @@ public class Sound : MonoBehaviour
     /// </summary>
     public void PlaySource(string audioname, bool loop = false, int type = 1)//1 sound 2 music
     {
-        bool isouted = false;
+        bool bEnabled = false;
         GameObject mapobj = GameObject.Find("MapData");
         if (gd == null && mapobj != null) gd = (ManageData)mapobj.GetComponent(typeof(ManageData));
             if (gd != null)
             {
                 if (type == 1)
                 {
-                    if (gd.EnableSound == 1) isouted = true;
+                    if (gd.EnableSound == 1) bEnabled = true;
                 }
                 else
                 {
-                    if (gd.EnableMusic == 1) isouted = true;
+                    if (gd.EnableMusic == 1) bEnabled = true;
                 }
 
-                if (isouted == true)
+                if (bEnabled == true)
                 {
                     GameObject source = this.FindObByName(audioname);
                     // An unknown name gives a null template here, so the name must be in
